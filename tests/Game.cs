@@ -1,0 +1,68 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// The game started as stubs/Player starts it, on a new save file; each in a fresh load of its
+// assemblies, since the game keeps its state in statics.
+public class Game {
+	readonly AssemblyLoadContext m_alc = new AssemblyLoadContext(null, true);
+	public string Output = string.Empty;
+
+	public Game() {
+		string prefs = Path.GetTempFileName();
+		File.Delete(prefs);
+		Environment.SetEnvironmentVariable("PLAYERPREFS", prefs);
+		foreach (string dll in new[] { "Stubs", "Assembly-CSharp", "Player" }) {
+			m_alc.LoadFromAssemblyPath(Path.Combine(AppContext.BaseDirectory, dll + ".dll"));
+		}
+		Run(null);
+	}
+
+	Type type(string name) {
+		foreach (Assembly asm in m_alc.Assemblies) {
+			Type t = asm.GetType(name);
+			if (t != null) return t;
+		}
+		throw new ArgumentException(name);
+	}
+
+	public object Call(string cls, string method, params object[] args) {
+		try {
+			return type(cls).GetMethod(method, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic, null,
+				Array.ConvertAll(args, a => a.GetType()), null).Invoke(null, args);
+		}
+		catch (TargetInvocationException e) {
+			throw e.InnerException;
+		}
+	}
+	public object Get(string cls, string field) {
+		return type(cls).GetField(field, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).GetValue(null);
+	}
+
+	// runs the input script (the scene is loaded first, by the first call); returns what it printed
+	public string Run(string script) {
+		TextWriter stdout = Console.Out;
+		StringWriter sw = new StringWriter();
+		Console.SetOut(sw);
+		try {
+			if (script == null) Call("Program", "LoadScene");
+			else Call("UnityEngine.Engine", "Run", (TextReader)new StringReader(script));
+		}
+		finally {
+			Console.SetOut(stdout);
+		}
+		Output += sw.ToString();
+		return sw.ToString();
+	}
+
+	public string Dump() { return (string)Call("UnityEngine.Engine", "Dump"); }
+	public int Scene { get { return (int)Get("p_main", "scene"); } }
+	public int Record(int rid) { return (int)Call("GameUtil", "getRecord", rid); }
+	public void SetRecord(int rid, int val) { Call("GameUtil", "setRecord", rid, val); }
+	public string SRecord(int rid) { return (string)Call("GameUtil", "getSRecord", rid); }
+	public void SetSRecord(int rid, string str) { Call("GameUtil", "setSRecord", rid, str); }
+}
