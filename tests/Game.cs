@@ -59,6 +59,18 @@ public class Game {
 		return sw.ToString();
 	}
 
+	public const string ToSelect = "wait 6\ntap -30 40\nwait 0.5";
+
+	// a new game, records set as play would have left them, at the stage select (its tutorial done)
+	public static Game AtSelect(params int[] records) {
+		Game g = new Game();
+		g.SetRecord(310, 1);
+		for (int i = 0; i < records.Length; i += 2) g.SetRecord(records[i], records[i + 1]);
+		g.Run(ToSelect);
+		return g;
+	}
+	public int Now { get { return (int)Call("GameUtil", "nowSec"); } }
+
 	public string Dump() { return (string)Call("UnityEngine.Engine", "Dump"); }
 	public int Scene { get { return (int)Get("p_main", "scene"); } }
 	public int Record(int rid) { return (int)Call("GameUtil", "getRecord", rid); }
