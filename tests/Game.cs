@@ -69,6 +69,14 @@ public class Game {
 		g.Run(ToSelect);
 		return g;
 	}
+	// a new game at the team screen, its tutorials done
+	public static Game AtTeam(params int[] records) {
+		Game g = Game.AtSelect(records);
+		g.SetRecord(312, 1);
+		g.SetRecord(313, 1);
+		g.Run("tap -200 -280\nwait 0.5");
+		return g;
+	}
 	public int Now { get { return (int)Call("GameUtil", "nowSec"); } }
 
 	public string Dump() { return (string)Call("UnityEngine.Engine", "Dump"); }

@@ -296,6 +296,7 @@ public class p_team : MonoBehaviour {
         if (sum == 0) {
             p_main.initDlg(13, -1);
             GameUtil.addRecord(50 + 0, 10);
+            tnkVNUM[0] += 10;
         }
         isViewResponse = true;
     }
