@@ -77,6 +77,14 @@ public class Game {
 		g.Run("tap -200 -280\nwait 0.5");
 		return g;
 	}
+	// a new game at the map editor in edit mode
+	public static Game AtEditor(params int[] records) {
+		Game g = new Game();
+		g.SetRecord(12, 5);
+		for (int i = 0; i < records.Length; i += 2) g.SetRecord(records[i], records[i + 1]);
+		g.Run("wait 6\ntap 0 -40\nwait 1");
+		return g;
+	}
 	public int Now { get { return (int)Call("GameUtil", "nowSec"); } }
 
 	public string Dump() { return (string)Call("UnityEngine.Engine", "Dump"); }
