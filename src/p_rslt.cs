@@ -190,7 +190,7 @@ btn[BTN_TEAM].setActive(false);
 			int itmN = lstPnl[i];
 			if(itmN == 9)
 			{
-				lstPnl[i] = execGacha();
+				itmN = lstPnl[i] = execGacha();
 			}
 			if(itmN < 11)
 			{

@@ -85,6 +85,25 @@ public class Game {
 		g.Run("wait 6\ntap 0 -40\nwait 1");
 		return g;
 	}
+	// a new game in a battle on this map (cells "x,y,LETTER;..."), through the editor's read mode and its test
+	public static Game InBattle(string cells, string enemies, params int[] records) {
+		return new Game().ToBattle(cells, enemies, records);
+	}
+	public Game ToBattle(string cells, string enemies, params int[] records) {
+		char[] map = new string('A', 121).ToCharArray();
+		foreach (string c in cells.Split(';')) {
+			string[] f = c.Split(',');
+			map[int.Parse(f[0]) * 11 + int.Parse(f[1])] = f[2][0];
+		}
+		SetRecord(12, 5);
+		SetRecord(311, 1);
+		SetSRecord(5, new string(map) + "|" + enemies + "|0,0,0,0,0,0,0,0,0,0,|テスト");
+		for (int i = 0; i < records.Length; i += 2) SetRecord(records[i], records[i + 1]);
+		Run("wait 6\ntap 30 -120\nwait 1\ntap 0 -280\nwait 0.5");
+		return this;
+	}
+	public object New(string cls, params object[] args) { return Activator.CreateInstance(type(cls), args); }
+	public static object Field(object obj, string name) { return obj.GetType().GetField(name).GetValue(obj); }
 	public int Now { get { return (int)Call("GameUtil", "nowSec"); } }
 
 	public string Dump() { return (string)Call("UnityEngine.Engine", "Dump"); }

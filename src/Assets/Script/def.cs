@@ -1,7 +1,7 @@
 public class def {
 	// 全サウンド
 	public static string[] SNDLIST_ALL = {
-		"bgm_titl", "bgm_slct", "bgm_team", "bgm_edit",
+		"bgm_titl", "bgm_slct", "bgm_team", "bgm_edit", "bgm_play",
 		"jgl_clear", "jgl_gameover", "jgl_rslt_win", "jgl_rslt_lose",
 		"se_hmlogo", "se_btn_ok", "se_explosion", "se_itemget", "se_1UP", "se_scorecount"
 	};
