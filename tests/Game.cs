@@ -106,6 +106,8 @@ public class Game {
 	public static object Field(object obj, string name) { return obj.GetType().GetField(name).GetValue(obj); }
 	public int Now { get { return (int)Call("GameUtil", "nowSec"); } }
 
+	public static int Count(string text, string part) { return text.Split(part).Length - 1; }
+
 	public string Dump() { return (string)Call("UnityEngine.Engine", "Dump"); }
 	public int Scene { get { return (int)Get("p_main", "scene"); } }
 	public int Record(int rid) { return (int)Call("GameUtil", "getRecord", rid); }

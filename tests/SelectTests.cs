@@ -2,8 +2,6 @@ using System;
 using Xunit;
 
 public class SelectTests {
-	static int count(string text, string part) { return text.Split(part).Length - 1; }
-
 	[Fact]
 	public void ScreenShowsAreaTicketsStagesAndBoxesAndMakesTheDailyMap() {
 		Game g = new Game();
@@ -12,10 +10,10 @@ public class SelectTests {
 		string screen = g.Dump();
 		Assert.Equal(1, g.Scene);
 		Assert.Contains("text \"はじまりの草原\" 0 324", screen);
-		Assert.Equal(5, count(screen, "sprite tkt_icn "));
-		Assert.Equal(60, count(screen, "sprite btn_stg_clear ") + count(screen, "sprite btn_stg_lock "));
-		Assert.Equal(5, count(screen, "sprite btn_stg_get0 "));
-		Assert.Equal(1, count(screen, "sprite btn_stg_1day "));
+		Assert.Equal(5, Game.Count(screen, "sprite tkt_icn "));
+		Assert.Equal(60, Game.Count(screen, "sprite btn_stg_clear ") + Game.Count(screen, "sprite btn_stg_lock "));
+		Assert.Equal(5, Game.Count(screen, "sprite btn_stg_get0 "));
+		Assert.Equal(1, Game.Count(screen, "sprite btn_stg_1day "));
 		Assert.Matches("LuckyAmy:[0-9]+:.+", g.Output);
 		Assert.Equal((DateTime.Now - new DateTime(1970, 1, 1)).Days, g.Record(22));
 		Assert.Equal(0, g.Record(24));
@@ -61,7 +59,7 @@ public class SelectTests {
 		Game g = Game.AtSelect(12, 3);
 		g.Run("tap -115 150\nwait 1");
 		Assert.Contains("text \"このチームで出撃しますか？\"", g.Dump());
-		Assert.Equal(10, count(g.Dump(), "sprite btn_tnk0 Dlg"));
+		Assert.Equal(10, Game.Count(g.Dump(), "sprite btn_tnk0 Dlg"));
 		g.Run("tap -80 -90\nwait 0.2");
 		Assert.Equal(2, g.Scene);
 		Assert.Equal(4, g.Record(25));
@@ -146,7 +144,7 @@ public class SelectTests {
 		string list = g.Dump();
 		Assert.Contains("text \"訓練ステージ\"", list);
 		Assert.Contains("text \"1/2\"", list);
-		Assert.Equal(1, count(list, "sprite stdy_stmp Dlg 0 115 "));
+		Assert.Equal(1, Game.Count(list, "sprite stdy_stmp Dlg 0 115 "));
 		g.Run("tap 100 -205\nwait 1");
 		Assert.Contains("text \"2/2\"", g.Dump());
 		g.Run("tap 0 115\nwait 0.2");

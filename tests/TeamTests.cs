@@ -1,8 +1,6 @@
 using Xunit;
 
 public class TeamTests {
-	static int count(string text, string part) { return text.Split(part).Length - 1; }
-
 	[Fact]
 	public void OpensWithTutorialsSlotsStockAndPagesOfAmys() {
 		Game g = Game.AtSelect(60, 200);
@@ -15,13 +13,13 @@ public class TeamTests {
 
 		g = Game.AtTeam(60, 200, 61, 200, 62, 200, 63, 200, 64, 200, 65, 200, 66, 200, 67, 200, 68, 200);
 		string screen = g.Dump();
-		Assert.Equal(10, count(screen, "sprite slot_tnk UI"));
-		Assert.Equal(10, count(screen, "sprite btn_tnk0 UI"));
+		Assert.Equal(10, Game.Count(screen, "sprite slot_tnk UI"));
+		Assert.Equal(10, Game.Count(screen, "sprite btn_tnk0 UI"));
 		Assert.Contains("sprite i_num/anm4 Front -173 -23 ", screen);
-		Assert.Equal(8, count(screen, "sprite amy_team/"));
+		Assert.Equal(8, Game.Count(screen, "sprite amy_team/"));
 		Assert.Contains("sprite btn_r UI", screen);
 		g.Run("tap 220 -150\nwait 1");
-		Assert.Equal(5, count(g.Dump(), "sprite amy_team/"));
+		Assert.Equal(5, Game.Count(g.Dump(), "sprite amy_team/"));
 		Assert.DoesNotContain("sprite btn_r UI", g.Dump());
 		Assert.Contains("sprite btn_l UI", g.Dump());
 	}
