@@ -22,7 +22,6 @@ namespace UnityEngine {
 		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
 		public override bool Equals(object other) { return other is Vector2 v && this == v; }
 		public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode(); }
-		public override string ToString() { return "(" + x + ", " + y + ")"; }
 	}
 
 	public struct Vector3 {
@@ -96,7 +95,6 @@ namespace UnityEngine {
 			set { s_seed = value; s_rnd = new System.Random(value); }
 		}
 		public static int Range(int min, int max) { return (max <= min) ? min : s_rnd.Next(min, max); }
-		public static float Range(float min, float max) { return min + (float)s_rnd.NextDouble() * (max - min); }
 	}
 
 	public struct Color {

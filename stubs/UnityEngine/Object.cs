@@ -57,7 +57,6 @@ namespace UnityEngine {
 			m_prefab = prefab;
 		}
 
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return m_active; } }
 		public bool activeInHierarchy {
 			get { return m_active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
