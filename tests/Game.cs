@@ -85,21 +85,29 @@ public class Game {
 		g.Run("wait 6\ntap 0 -40\nwait 1");
 		return g;
 	}
-	// a new game in a battle on this map (cells "x,y,LETTER;..."), through the editor's read mode and its test
-	public static Game InBattle(string cells, string enemies, params int[] records) {
-		return new Game().ToBattle(cells, enemies, records);
-	}
-	public Game ToBattle(string cells, string enemies, params int[] records) {
+	// a stage string of this map (cells "x,y,LETTER;..."), its enemy order and amys ("ORDER|TECH")
+	public static string Stage(string cells, string enemies) {
 		char[] map = new string('A', 121).ToCharArray();
 		foreach (string c in cells.Split(';')) {
 			string[] f = c.Split(',');
 			map[int.Parse(f[0]) * 11 + int.Parse(f[1])] = f[2][0];
 		}
-		SetRecord(12, 5);
+		return new string(map) + "|" + enemies + "|テスト";
+	}
+	// a new game in a battle on this map as the day's stage, started from the stage select
+	public static Game InBattle(string cells, string enemies, params int[] records) {
+		return new Game().ToBattle(cells, enemies, records);
+	}
+	public Game ToBattle(string cells, string enemies, params int[] records) {
+		SetRecord(310, 1);
 		SetRecord(311, 1);
-		SetSRecord(5, new string(map) + "|" + enemies + "|0,0,0,0,0,0,0,0,0,0,|テスト");
+		SetRecord(12, 55);
+		SetRecord(18, 5);
+		SetRecord(16, 5);
 		for (int i = 0; i < records.Length; i += 2) SetRecord(records[i], records[i + 1]);
-		Run("wait 6\ntap 30 -120\nwait 1\ntap 0 -280\nwait 0.5");
+		Run(ToSelect);
+		SetSRecord(11, Stage(cells, enemies));
+		Run("tap -115 -50\nwait 1\ntap -80 -90\nwait 0.5");
 		return this;
 	}
 	public object New(string cls, params object[] args) { return Activator.CreateInstance(type(cls), args); }

@@ -57,6 +57,7 @@ public class p_play : MonoBehaviour {
 	private p_edit.Til[,]	til;
 	private List<Shot>		lstShot;
 	private List<int>		lstEnemy;	//出撃を待つ敵
+	private List<int>		lstTech;	//その敵の援軍
 	private float			enemyCnt;
 	private float			canonCnt;
 	private Tnk				flkTnk;		//フリック中の戦車
@@ -75,7 +76,7 @@ public class p_play : MonoBehaviour {
 		public float		m_shotCnt;
 		public GameSprite[]	m_spr;
 
-		public Tnk( int typ, int side, int slot, Point cel ){
+		public Tnk( int typ, int side, int slot, Point cel, int amy ){
 			m_typ	= typ;
 			m_side	= side;
 			m_slot	= slot;
@@ -87,6 +88,7 @@ public class p_play : MonoBehaviour {
 			for( int i = 0; i < m_spc.Length; i++ ){
 				m_spc[i] = int.Parse( ss[2+i].Substring( 3 ) );
 			}
+			m_spc[SPC_POW] = amyPow( m_spc[SPC_POW], typ, amy );
 			m_hp	= m_spc[SPC_DEF];
 			string name = ( ( side == SIDE_1P ) ? "tnk_m" : "tnk_e" ) + typ + "_0";
 			m_spr	= new GameSprite[1];
@@ -130,6 +132,17 @@ public class p_play : MonoBehaviour {
 		}
 	}
 
+	//援軍の効果（p_teamの判定と同じ）vg:ランク×2 ok:ランク ng:-1
+	private static int amyPow( int pow, int typ, int amy ){
+		if( amy < 0 ) return pow;
+		int rank = def.TBL_AMYPRM[amy, 0];
+		if( GameUtil.getRecord( 21 ) == amy ) return pow + rank * 2;
+		for( int i = 0; i < rank; i++ ){
+			if( def.TBL_AMYPRM[amy, 2+i] == typ ) return pow + rank;
+		}
+		return Mathf.Max( pow - 1, 1 );
+	}
+
 	/*********************************************************************/
 	void Awake(){
 		p_rslt.resetRec();
@@ -166,10 +179,14 @@ public class p_play : MonoBehaviour {
 		}
 
 		lstEnemy = new List<int>();
-		foreach( string s in vals[1].Split( ',' ) ){
+		lstTech = new List<int>();
+		string[] ees = vals[1].Split( ',' );
+		string[] tch = vals[2].Split( ',' );
+		for( int i = 0; i < ees.Length; i++ ){
 			int e;
-			if( int.TryParse( s, out e ) && e >= 100 ){
+			if( int.TryParse( ees[i], out e ) && e >= 100 ){
 				lstEnemy.Add( e-100 );
+				lstTech.Add( int.Parse( tch[i] ) - 100 );	//0:援軍なし
 			}
 		}
 		enemyCnt = ENEMY_WAIT - 1;
@@ -234,7 +251,7 @@ public class p_play : MonoBehaviour {
 		for( int i = lstTnk.Count-1; i >= 0; i-- ){
 			updateTnk( lstTnk[i] );
 		}
-		for( int i = lstShot.Count-1; i >= 0; i-- ){
+		for( int i = lstShot.Count-1; i >= 0 && !isEnd; i-- ){	//最初の決着のまま
 			if( updateShot( lstShot[i] ) ){
 				lstShot[i].Destroy();
 				lstShot.RemoveAt( i );
@@ -259,10 +276,12 @@ public class p_play : MonoBehaviour {
 		isEnd = true;
 		p_rslt.isWin = isWin;
 		int stg = GameUtil.getRecord( 11 );
-		if( isWin && GameUtil.getRecord( 10 ) == 5 && GameUtil.getRecord( 340+stg ) == 0 ){
+		int mode = GameUtil.getRecord( 10 );
+		if( isWin && mode == 5 && GameUtil.getRecord( 340+stg ) == 0 ){
 			GameUtil.setRecord( 340+stg, 1 );	//訓練のごほうび
 		}
-		p_main.changeScene( 3 );
+		//エディットのテストはエディットへ、訓練はステージ選択へ戻る
+		p_main.changeScene( ( mode == 1 || mode == 2 ) ? 4 : ( mode == 5 ) ? 1 : 3 );
 	}
 
 	private void updateBtn(){
@@ -293,7 +312,7 @@ public class p_play : MonoBehaviour {
 		List<Point> gate = freeGate( IT_GATE_1P );
 		if( gate.Count == 0 ) return;
 		isSent[slot] = true;
-		lstTnk.Add( new Tnk( GameUtil.getRecord( 30+slot ) - 100, SIDE_1P, slot, gate[0] ) );
+		lstTnk.Add( new Tnk( GameUtil.getRecord( 30+slot ) - 100, SIDE_1P, slot, gate[0], GameUtil.getRecord( 40+slot ) - 100 ) );
 	}
 
 	private void updateEnemy(){
@@ -302,8 +321,9 @@ public class p_play : MonoBehaviour {
 		List<Point> gate = freeGate( IT_GATE_2P );
 		if( gate.Count == 0 ) return;
 		enemyCnt = 0;
-		lstTnk.Add( new Tnk( lstEnemy[0], SIDE_2P, -1, gate[GameUtil.rnd( gate.Count )] ) );
+		lstTnk.Add( new Tnk( lstEnemy[0], SIDE_2P, -1, gate[GameUtil.rnd( gate.Count )], lstTech[0] ) );
 		lstEnemy.RemoveAt( 0 );
+		lstTech.RemoveAt( 0 );
 	}
 
 	private List<Point> freeGate( int typ ){
@@ -436,7 +456,7 @@ public class p_play : MonoBehaviour {
 		if( typ == IT_NONE || typ == IT_WATER || typ == IT_FOREST || typ == IT_GATE_1P || typ == IT_GATE_2P || typ == IT_SWAMP ){
 			return false;
 		}
-		if( typ == IT_RENGA ){
+		if( typ == IT_RENGA || typ == IT_SHUTTER1P + 2 - s.m_side ){	//相手のシャッターもレンガと同じく壊れる
 			destroyTil( p );
 		}else if( typ == IT_BASE_2P && s.m_side == SIDE_1P ){	//敵の基地を破壊
 			destroyTil( p );
