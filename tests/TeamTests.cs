@@ -22,6 +22,11 @@ public class TeamTests {
 		Assert.Equal(5, Game.Count(g.Dump(), "sprite amy_team/"));
 		Assert.DoesNotContain("sprite btn_r UI", g.Dump());
 		Assert.Contains("sprite btn_l UI", g.Dump());
+		g.Run("down -120 -70\nmove -90 250\nup -90 250\nwait 1");
+		Assert.Equal(104, g.Record(40));
+		Assert.Contains("sprite btn_l UI", g.Dump());
+		g.Run("tap -220 -150\nwait 1\ndown -120 -70\nmove -90 202\nup -90 202");
+		Assert.Equal(100, g.Record(41));
 	}
 
 	[Fact]

@@ -432,7 +432,7 @@ public class p_team : MonoBehaviour {
                 continue;
             }
             if (i == BTN_L) {
-                btn[i].setActive((lstAmy.Count > 8 && 0 < amyOffX));
+                btn[i].setActive((0 < amyOffX));
             }
             if (i == BTN_R) {
                 btn[i].setActive((lstAmy.Count > 8 && lstAmy.Count - 8 > amyOffX * 4));
