@@ -162,7 +162,7 @@ namespace UnityEngine {
 						sb.AppendLine("text \"" + t.text.Replace("\n", "^") + "\" " + fmt(pos.x) + " " + fmt(pos.y));
 					}
 					else if (c is InputField f) {
-						sb.AppendLine("input \"" + f.text + "\" \"" + f.placeholder + "\"" + (f.interactable ? string.Empty : " locked"));
+						sb.AppendLine("input \"" + f.text + "\" \"" + ((Text)f.placeholder).text + "\"" + (f.interactable ? string.Empty : " locked"));
 					}
 					else if (c is AudioSource a) {
 						if (a.isPlaying) sb.AppendLine("sound " + track + " " + a.clip.name);

@@ -141,10 +141,20 @@ namespace UnityEngine {
 }
 
 namespace UnityEngine.UI {
+	public class Graphic : Component {
+		public Color color = Color.white;
+	}
+
+	public class Image : Graphic {}
+
+	public class Text : Graphic {
+		public string text = string.Empty;
+	}
+
 	public class InputField : Component {
 		public string text = string.Empty;
-		public string placeholder = string.Empty;
+		public Graphic placeholder;
+		public Image image;
 		public bool interactable = true;
-		public Color color = Color.white;
 	}
 }

@@ -10,7 +10,11 @@ public class GameInput {
 		m_obj = new GameObject( "GameInput" );
 		m_obj.transform.localPosition = new Vector3( x, y, 0 );
 		m_ipt = m_obj.AddComponent<InputField>();
-		m_ipt.placeholder = placeholder;
+		m_ipt.image = m_obj.AddComponent<Image>();
+		Text ph = new GameObject( "Placeholder" ).AddComponent<Text>();
+		ph.transform.parent = m_obj.transform;
+		ph.text = placeholder;
+		m_ipt.placeholder = ph;
 		setInputText( str );
 	}
 	public static GameInput DestroyIpt( GameInput ipt ) {
@@ -27,7 +31,7 @@ public class GameInput {
 		m_ipt.text = str ?? string.Empty;
 	}
 	public void setColor( int rgb ) {
-		m_ipt.color = new Color( ( ( rgb >> 16 ) & 0xff ) / 255.0f, ( ( rgb >> 8 ) & 0xff ) / 255.0f, ( rgb & 0xff ) / 255.0f );
+		m_ipt.image.color = new Color( ( ( rgb >> 16 ) & 0xff ) / 255.0f, ( ( rgb >> 8 ) & 0xff ) / 255.0f, ( rgb & 0xff ) / 255.0f );
 	}
 	public void setInteractable( bool tf ) {
 		m_ipt.interactable = tf;
