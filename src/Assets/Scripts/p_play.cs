@@ -186,7 +186,7 @@ public class p_play : MonoBehaviour {
 			int e;
 			if( int.TryParse( ees[i], out e ) && e >= 100 ){
 				lstEnemy.Add( e-100 );
-				lstTech.Add( int.Parse( tch[i] ) - 100 );	//0:援軍なし
+				lstTech.Add( int.Parse( tch[i] ) - 100 );	//0（援軍なし）は負になる
 			}
 		}
 		enemyCnt = ENEMY_WAIT - 1;
