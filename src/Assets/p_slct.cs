@@ -706,7 +706,7 @@ public class p_slct : MonoBehaviour {
 		}else{
 			if(sa >= (15*60)){
 				GameUtil.addRecord(REC_TICKET, (sa / (15*60)), MAX_TKT);
-				GameUtil.setRecord(REC_TKT_LAST, now);
+				GameUtil.setRecord(REC_TKT_LAST, now - sa % (15*60));
 			}
 		}
 
@@ -780,7 +780,7 @@ public class p_slct : MonoBehaviour {
 	float c_updateCnt; //anime cnt
 	void update_sea(){
 		//島で開放されてない場所を非表示
-		for(int i = 0; i < 4; ++i){
+		for(int i = 0; i < 5; ++i){
 			int n = 9 + IMG_LND * i;
 			img[IMG_ROOT_STG + n].setActive(GameUtil.getRecord(REC_MISSION) > n );
 		}
