@@ -848,9 +848,9 @@ public class p_team : MonoBehaviour {
                 lstAmy.RemoveAt(i);
                 GameUtil.playSE("se_btn_ok");
                 amy = null;
-                if(amyOffX < 0) {
-                    if(lstAmy.Count + amyOffX < 10) {
-                        amyOffX++;
+                if(amyOffX > 0) {
+                    if(lstAmy.Count <= amyOffX * 4) {
+                        amyOffX--;
                     }
                 }
                 continue;
