@@ -457,8 +457,9 @@ btn[BTN_TEAM].setActive(false);
 			}
 			else
 			{
-				if(c_c == open && c_c < lstScr.Count)
+				if(c_c >= open && open < lstScr.Count)
 				{
+					c_c = open;
 					GameUtil.playSE("se_scorecount");
 					img[IMG_SCORE+open].setActive(true);
 					open ++;
@@ -482,8 +483,9 @@ btn[BTN_TEAM].setActive(false);
 			}
 			else
 			{
-				if(lc_c == open && lc_c < lstDmg.Count)
+				if(lc_c >= open && open < lstDmg.Count)
 				{
+					lc_c = open;
 					GameUtil.playSE("se_scorecount");
 					img[IMG_LOST+open].setActive(true);
 					open ++;
@@ -607,8 +609,9 @@ btn[BTN_TEAM].setActive(false);
 			}
 			else
 			{
-				if(pc == open && pc < lstPnl.Count)
+				if(pc >= open && open < lstPnl.Count)
 				{
+					pc = open;
 					GameUtil.playSE("se_itemget");
 					int itmN = lstPnl[pc];
 					if(itmN >= 200)
