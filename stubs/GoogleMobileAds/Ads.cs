@@ -49,11 +49,11 @@ namespace GoogleMobileAds.Api {
 			AdOpened?.Invoke(this, EventArgs.Empty);
 			AdClosed?.Invoke(this, EventArgs.Empty);
 		}
+		public void Destroy() { Console.WriteLine("[GoogleMobileAds] " + GetType().Name + " destroyed: " + m_unitId); }
 	}
 
 	public class BannerView : AdView {
 		public BannerView(string adUnitId, AdSize adSize, AdPosition position) { m_unitId = adUnitId; }
-		public void Destroy() { Console.WriteLine("[GoogleMobileAds] BannerView destroyed: " + m_unitId); }
 	}
 
 	public class InterstitialAd : AdView {

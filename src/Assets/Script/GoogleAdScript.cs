@@ -62,6 +62,9 @@ public class GoogleAdScript : MonoBehaviour {
 		string adUnitId = adIdI;
 		#endif
 
+		if( interstitial != null ) {
+			interstitial.Destroy();
+		}
 		// Create an interstitial.
 		interstitial = new InterstitialAd(adUnitId);
 
