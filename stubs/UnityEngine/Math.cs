@@ -77,6 +77,7 @@ namespace UnityEngine {
 	}
 
 	public static class Mathf {
+		public const float Rad2Deg = (float)(180 / Math.PI);
 		public static int Abs(int v) { return Math.Abs(v); }
 		public static float Abs(float v) { return Math.Abs(v); }
 		public static int Min(int a, int b) { return Math.Min(a, b); }

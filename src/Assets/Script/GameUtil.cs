@@ -258,7 +258,7 @@ public class GameUtil : MonoBehaviour {
 		float yl = p2.x - p1.x;
 		float xl = p2.y - p1.y;
 		float rot = Mathf.Atan2( xl , yl );
-		return (rot*57.29578f+90+baseRot)%360f;
+		return (rot*Mathf.Rad2Deg+90+baseRot)%360f;
 	}
 	/*********************************************************************/
 	public static void setScale( GameObject obj , float scl ) {
@@ -284,11 +284,11 @@ public class GameUtil : MonoBehaviour {
 	/*********************************************************************/
 	public static int nowSec() {
 		long ntime = System.DateTime.Now.Ticks;
-		return (int)( ntime / 10000000 );
+		return (int)( ntime / System.TimeSpan.TicksPerSecond );
 	}
 	public static float nowSecF() {
 		long ntime = System.DateTime.Now.Ticks;
-		return (float)( ntime / 10000000 );
+		return (float)( ntime / System.TimeSpan.TicksPerSecond );
 	}
 	public static int today() {
 		System.DateTime pstart = new System.DateTime( 1970 , 1 , 1 , 0 , 0 , 0 );
@@ -361,7 +361,7 @@ public class GameUtil : MonoBehaviour {
 		}
 		lastSeTime = Time.time;
 		lastSeName = sndname;
-		SoundManager.getInstance().SePlay( 2 + lastSeTrack , sndname );
+		SoundManager.getInstance().SePlay( TRACK_SE + lastSeTrack , sndname );
 		lastSeTrack = ( lastSeTrack + 1 ) % 3;
 	}
 	public static void playSE( string sndname , int track ) {
@@ -380,7 +380,7 @@ public class GameUtil : MonoBehaviour {
 			return;
 		}
 
-		SoundManager.getInstance().SePlay( 1 , sndname );
+		SoundManager.getInstance().SePlay( TRACK_JGL , sndname );
 	}
 	/*********************************************************************/
 	public static void setRecord( int rid , int val )
