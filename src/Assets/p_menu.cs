@@ -116,7 +116,7 @@ public class p_menu : MonoBehaviour {
 			if(isBtnLock[i1]){
 				btn[i1].setColor(0xaaaaaa);
 			}else{
-				if(GameUtil.isTouchEventCenter(3,x3,y3,w3,h3)){
+				if(GameUtil.isTouchEventCenter(GameUtil.TOUCH_END,x3,y3,w3,h3)){
 					switch(i1){
 					case 0:
 						GameUtil.playSE("se_explosion");
@@ -138,7 +138,7 @@ public class p_menu : MonoBehaviour {
 						break;
 					}
 					break;
-				}else if(GameUtil.isTouchEventCenter(2,x3,y3,w3,h3)){
+				}else if(GameUtil.isTouchEventCenter(GameUtil.TOUCH_PRESS,x3,y3,w3,h3)){
 					btn[i1].setScale(1.2f);
 					btn[i1].setColor(0xaaaaaa);
 					c_updateCnt=0;

@@ -425,14 +425,14 @@ public class p_edit : MonoBehaviour
                 continue;
             }
 
-            if (BTN_EDIT <= i && i <= BTN_NUM && GameUtil.isTouchEventCenter(1, x, y, w, h)) {
+            if (BTN_EDIT <= i && i <= BTN_NUM && GameUtil.isTouchEventCenter(GameUtil.TOUCH_BEGAN, x, y, w, h)) {
                 GameUtil.playSE("se_btn_ok");
                 int typ = i - BTN_EDIT;
                 slctEdit(typ);
                 continue;
             }
 
-            if (GameUtil.isTouchEventCenter(3, x, y, w, h)) {
+            if (GameUtil.isTouchEventCenter(GameUtil.TOUCH_END, x, y, w, h)) {
                 switch (i) {
                 case BTN_EXIT:  // 戻る
                     GameUtil.playSE("se_btn_ok");
@@ -507,7 +507,7 @@ public class p_edit : MonoBehaviour
                 }
                 break;
             }
-            if (GameUtil.isTouchEventCenter(2, x, y, w, h)) {
+            if (GameUtil.isTouchEventCenter(GameUtil.TOUCH_PRESS, x, y, w, h)) {
                 btn[i].setScale(1.2f);
                 btn[i].setColor(0xAAAAAA);
                 c_updateCnt = 0.0f;
@@ -1023,11 +1023,11 @@ public class p_edit : MonoBehaviour
 
         // ドラッグ処理
         if (mvt != null) {
-            if (GameUtil.isTouchEvent(1 + 1)) {
+            if (GameUtil.isTouchEvent(GameUtil.TOUCH_PRESS)) {
                 mvt.setPos(GameUtil.touchPos);
             }
             else
-            if (GameUtil.isTouchEvent(3)) {
+            if (GameUtil.isTouchEvent(GameUtil.TOUCH_END)) {
                 setMap(mvt);
                 mvt = null;
             }
@@ -1052,7 +1052,7 @@ public class p_edit : MonoBehaviour
                     map[i, j].m_pos = Vector2.MoveTowards(map[i, j].m_pos, pos, SPEED_TIL * Time.deltaTime);
                 }
                 else
-                if (slctTil != -1 && GameUtil.isTouchEventCenter(1 + 1, px, py, SZ_TIL, SZ_TIL)) {
+                if (slctTil != -1 && GameUtil.isTouchEventCenter(GameUtil.TOUCH_PRESS, px, py, SZ_TIL, SZ_TIL)) {
                     // タイル追加
                     if (map[i, j] == null) {
                         addTil(i, j, slctTil);
@@ -1064,7 +1064,7 @@ public class p_edit : MonoBehaviour
                         addTil(i, j, slctTil);
                     }
                     else
-                    if (map[i, j].dontDel() && GameUtil.isTouchEvent(1)) {
+                    if (map[i, j].dontDel() && GameUtil.isTouchEvent(GameUtil.TOUCH_BEGAN)) {
                         mvt = map[i, j];
                         mvp.set(i, j);
                         map[i, j] = null;
@@ -1072,7 +1072,7 @@ public class p_edit : MonoBehaviour
                     }
                 }
                 else
-                if (slctTil == -1 && mvt == null && GameUtil.isTouchEventCenter(1, px, py, SZ_TIL, SZ_TIL)) {
+                if (slctTil == -1 && mvt == null && GameUtil.isTouchEventCenter(GameUtil.TOUCH_BEGAN, px, py, SZ_TIL, SZ_TIL)) {
                     mvt = map[i, j];
                     mvp.set(i, j);
                     map[i, j] = null;

@@ -199,14 +199,14 @@ public class p_main : MonoBehaviour {
 			int ty = (int)m_pos.y;
 			int tw = m_spr[0].getWidth();
 			int th = m_spr[0].getHeight();
-			if( GameUtil.isTouchEventCenter(3, tx,ty,tw,th) ){	//指つ離された
+			if( GameUtil.isTouchEventCenter(GameUtil.TOUCH_END, tx,ty,tw,th) ){	//指つ離された
 				GameUtil.playSE("se_explosion");
 				GameUtil.setRecord( 11, m_sId );
 				GameUtil.setRecord( 10, 5 );
 				p_main.changeScene( 2 );
 
 				return true;
-			}else if( GameUtil.isTouchEventCenter(2, tx,ty,tw,th) ){
+			}else if( GameUtil.isTouchEventCenter(GameUtil.TOUCH_PRESS, tx,ty,tw,th) ){
 				m_scale = 1.2f;
 			}else{
 				m_scale = GameUtil.MoveTowards( m_scale, 1, Time.deltaTime );
@@ -485,7 +485,7 @@ public class p_main : MonoBehaviour {
 			}
 			if( !dlg[DLG_BTN+i].getActive() ) continue;
 
-			if( GameUtil.isTouchEventCenter(3, tx,ty,tw,th) ){	//指つ離された
+			if( GameUtil.isTouchEventCenter(GameUtil.TOUCH_END, tx,ty,tw,th) ){	//指つ離された
 				switch( i ){
 					case 0:
 						GameUtil.playSE("se_btn_ok");
@@ -517,7 +517,7 @@ public class p_main : MonoBehaviour {
 						break;
 				}
 				break;
-			}else if( GameUtil.isTouchEventCenter(2, tx,ty,tw,th) ){
+			}else if( GameUtil.isTouchEventCenter(GameUtil.TOUCH_PRESS, tx,ty,tw,th) ){
 				dlg[DLG_BTN+i].setScale( 1.2f );
 				dlg[DLG_BTN+i].setColor( 0xaaaaaa );
 			}else{
@@ -677,7 +677,7 @@ public class p_main : MonoBehaviour {
 		if( st[2] == "next"  || st[2] == "clos" ){
 			trlBtnPos.x	= x+160*trlPos;
 			trlBtnPos.y	= (y+-1.0f*280);
-			trlTrg = 3;
+			trlTrg = GameUtil.TOUCH_END;
 		}else{
 			trlBtnPos.x	= int.Parse( st[3] );
 			trlBtnPos.y	= int.Parse( st[4] );
@@ -687,10 +687,10 @@ public class p_main : MonoBehaviour {
 
 		trlBtnMove = 0;
 		if( st[2] == "tbgn" ){
-			trlTrg = 1;
+			trlTrg = GameUtil.TOUCH_BEGAN;
 			trlBtnMove = 1;
 		}else if( st[2] == "tend" ){
-			trlTrg = 3;
+			trlTrg = GameUtil.TOUCH_END;
 			trlBtnMove = 1;
 		}else if( st[2] == "tfrk" ){
 			trlTrg = -99;	//disable
@@ -743,7 +743,7 @@ public class p_main : MonoBehaviour {
 		//文章を徐々に
 		if( trlViw != trlOrg ){
 			int xx = (int)(trlCnt *20);
-			if( GameUtil.isTouchEventCenter(3,0,0, 480,720) ){
+			if( GameUtil.isTouchEventCenter(GameUtil.TOUCH_END,0,0, 480,720) ){
 				trlViw = trlOrg;
 				trlTxt.setText( trlViw );
 				return true;
@@ -779,11 +779,11 @@ public class p_main : MonoBehaviour {
 
 			return true;
 		}else{
-			if( GameUtil.isTouchEventCenter(3, tx,ty,tw,th) ){
+			if( GameUtil.isTouchEventCenter(GameUtil.TOUCH_END, tx,ty,tw,th) ){
 				GameUtil.playSE("se_btn_ok");
 				setTrlStep();
 				return true;
-			}else if( GameUtil.isTouchEventCenter(2, tx,ty,tw,th) ){
+			}else if( GameUtil.isTouchEventCenter(GameUtil.TOUCH_PRESS, tx,ty,tw,th) ){
 				trlSpr[2].setScale( 1.2f );
 				trlSpr[2].setColor( 0xaaaaaa );
 			}else{

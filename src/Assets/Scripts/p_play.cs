@@ -292,14 +292,14 @@ public class p_play : MonoBehaviour {
 			int w = ( i == BTN_EXIT ) ? btn[i].getWidth() : 40;
 			if( i != BTN_EXIT && isSent[i-BTN_SLOT] ){
 				btn[i].setColor( 0x404040 );
-			}else if( GameUtil.isTouchEventCenter( 3, x, y, w, w ) ){
+			}else if( GameUtil.isTouchEventCenter( GameUtil.TOUCH_END, x, y, w, w ) ){
 				GameUtil.playSE( "se_btn_ok" );
 				if( i == BTN_EXIT ){
 					p_main.initDlg( p_main.DLG_ESCAPE );
 				}else{
 					sendTnk( i-BTN_SLOT );
 				}
-			}else if( GameUtil.isTouchEventCenter( 2, x, y, w, w ) ){
+			}else if( GameUtil.isTouchEventCenter( GameUtil.TOUCH_PRESS, x, y, w, w ) ){
 				btn[i].setColor( 0xaaaaaa );
 			}else{
 				btn[i].setColor( 0xffffff );
@@ -356,15 +356,15 @@ public class p_play : MonoBehaviour {
 
 	//自軍の戦車をフリックして向きを変える
 	private void updateFlick(){
-		if( GameUtil.isTouchEvent( 1 ) ){
+		if( GameUtil.isTouchEvent( GameUtil.TOUCH_BEGAN ) ){
 			flkTnk = null;
 			for( int i = 0; i < lstTnk.Count; i++ ){
 				Tnk t = lstTnk[i];
-				if( t.m_side == SIDE_1P && GameUtil.isTouchEventCenter( 1, (int)t.m_pos.x, (int)t.m_pos.y, SZ_TIL, SZ_TIL ) ){
+				if( t.m_side == SIDE_1P && GameUtil.isTouchEventCenter( GameUtil.TOUCH_BEGAN, (int)t.m_pos.x, (int)t.m_pos.y, SZ_TIL, SZ_TIL ) ){
 					flkTnk = t;
 				}
 			}
-		}else if( GameUtil.isTouchEvent( 3 ) && flkTnk != null ){
+		}else if( GameUtil.isTouchEvent( GameUtil.TOUCH_END ) && flkTnk != null ){
 			int dir = GameUtil.moveTouchEventDir( 30 );
 			if( dir != -1 ){
 				flkTnk.m_dir = TBL_FLICK[dir];

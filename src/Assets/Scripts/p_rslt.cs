@@ -334,7 +334,7 @@ btn[BTN_TEAM].setActive(false);
 			}
 			else
 			{
-				if((GameUtil.isTouchEventCenter(3, x, y, w, h)))
+				if(GameUtil.isTouchEventCenter(GameUtil.TOUCH_END, x, y, w, h))
 				{
 					switch(i)
 					{
@@ -352,7 +352,7 @@ btn[BTN_TEAM].setActive(false);
 					}
 					break;
 				}
-				else if((GameUtil.isTouchEventCenter(2, x, y, w, h)))
+				else if(GameUtil.isTouchEventCenter(GameUtil.TOUCH_PRESS, x, y, w, h))
 				{
 					btn[i].setScale(1.2f);
 					btn[i].setColor(0xaaaaaa);
@@ -433,7 +433,7 @@ btn[BTN_TEAM].setActive(false);
 			if ( p_main.chkTutorial( 8 ) ) return;
 		}
 
-		bool isTouch = (GameUtil.isTouchEventCenter(1, 0, 0, 480, 480));
+		bool isTouch = GameUtil.isTouchEventCenter(GameUtil.TOUCH_BEGAN, 0, 0, 480, 480);
 
 		int chkStp = step;
 		switch(step)

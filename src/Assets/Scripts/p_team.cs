@@ -450,7 +450,7 @@ public class p_team : MonoBehaviour {
                 btn[i].setScaleGo2One(Time.deltaTime);
                 continue;
             }
-            if (GameUtil.isTouchEventCenter(3, x, y, w, h)) {
+            if (GameUtil.isTouchEventCenter(GameUtil.TOUCH_END, x, y, w, h)) {
                 switch (i) {
                 case BTN_EXIT:
                     GameUtil.playSE("se_btn_ok");
@@ -475,7 +475,7 @@ public class p_team : MonoBehaviour {
                 }
                 break;
 
-            } else if (GameUtil.isTouchEventCenter(2, x, y, w, h)) {
+            } else if (GameUtil.isTouchEventCenter(GameUtil.TOUCH_PRESS, x, y, w, h)) {
                 if (mvt == null && mva == null && BTN_TNK <= i && i < BTN_NUM) {
                     int ii = i - 5;
                     mvt = new Tnk(GameUtil.touchPos, ii);
@@ -626,9 +626,9 @@ public class p_team : MonoBehaviour {
 
     void updateAllTnk() {
         if (mvt != null) {
-            if (GameUtil.isTouchEvent(2)) {
+            if (GameUtil.isTouchEvent(GameUtil.TOUCH_PRESS)) {
                 mvt.setPos(GameUtil.touchPos);
-            } else if (GameUtil.isTouchEvent(3)) {
+            } else if (GameUtil.isTouchEvent(GameUtil.TOUCH_END)) {
                 setTnkSlot(mvt);
                 mvt = null;
             }
@@ -658,7 +658,7 @@ public class p_team : MonoBehaviour {
 			pos.y = img[IMG_SLOT_T + i].getPosY();
 			if (tnkslot[i].m_pos != pos) {
                 tnkslot[i].m_pos = Vector2.MoveTowards(tnkslot[i].m_pos, pos, SPEED_AMY * Time.deltaTime);
-            } else if(mvt == null && GameUtil.isTouchEventCenter(1, (int)pos.x, (int)pos.y, AMY_H, AMY_H)) {
+            } else if(mvt == null && GameUtil.isTouchEventCenter(GameUtil.TOUCH_BEGAN, (int)pos.x, (int)pos.y, AMY_H, AMY_H)) {
                 mvt = tnkslot[i];
                 mvtSlot = i;
                 setTnkSlot(null, i);
@@ -793,9 +793,9 @@ public class p_team : MonoBehaviour {
     
     void updateAllAmy() {
         if (mva != null) {
-            if (GameUtil.isTouchEvent(2)) {
+            if (GameUtil.isTouchEvent(GameUtil.TOUCH_PRESS)) {
                 mva.setPos(GameUtil.touchPos);
-            } else if (GameUtil.isTouchEvent(3)) {
+            } else if (GameUtil.isTouchEvent(GameUtil.TOUCH_END)) {
                 setAmySlot(mva);
                 mva = null;
             }
@@ -818,7 +818,7 @@ public class p_team : MonoBehaviour {
 			pos.y = img[IMG_SLOT_A + i].getPosY();
 			if (amy.m_pos != pos) {
                 amy.m_pos = Vector2.MoveTowards(amy.m_pos, pos, SPEED_AMY * Time.deltaTime);
-            } else if(mva == null && GameUtil.isTouchEventCenter(1, (int)pos.x, (int)pos.y, AMY_W, AMY_H)) {
+            } else if(mva == null && GameUtil.isTouchEventCenter(GameUtil.TOUCH_BEGAN, (int)pos.x, (int)pos.y, AMY_W, AMY_H)) {
                 setAmySlot(null, i);
                 mva = amy;
                 mvaSlot = i;
@@ -842,7 +842,7 @@ public class p_team : MonoBehaviour {
             pos.y = AMYSTK_Y + AMYSTK_H * (i % 4);
             if (amy.m_pos != pos) {
                 amy.m_pos = Vector2.MoveTowards(amy.m_pos, pos, SPEED_AMY * Time.deltaTime);
-            } else if(mva == null && amy.getActive() && GameUtil.isTouchEventCenter(1, (int)pos.x, (int)pos.y, AMY_W, AMY_H)) {
+            } else if(mva == null && amy.getActive() && GameUtil.isTouchEventCenter(GameUtil.TOUCH_BEGAN, (int)pos.x, (int)pos.y, AMY_W, AMY_H)) {
                 mva = amy;
                 mvaSlot = -1;
                 lstAmy.RemoveAt(i);
