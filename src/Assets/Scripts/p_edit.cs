@@ -453,21 +453,21 @@ public class p_edit : MonoBehaviour
                     GameUtil.playSE("se_btn_ok");
                     if (GameUtil.getRecord(OP_EDIT) == 1)
                     {
-                        p_main.initDlg(1, -1);
+                        p_main.initDlg(p_main.DLG_DELETEMAP, -1);
                     }
                     else
                     {
-                        p_main.initDlg(2, -1);
+                        p_main.initDlg(p_main.DLG_DELREADMAP, -1);
                     }
                     break;
                 case BTN_RNDM:  // ランダム配置
                     GameUtil.playSE("se_btn_ok");
-                    p_main.initDlg(3, -1);
+                    p_main.initDlg(p_main.DLG_RANDOMMAP, -1);
                     break;
                 case BTN_TEST:  // テスト
                     GameUtil.playSE("se_btn_ok");
                     if (strStgLbl == null || strStgLbl == string.Empty) {
-                        p_main.initDlg(7, -1);
+                        p_main.initDlg(p_main.DLG_STGNAME_NONE, -1);
                     }
                     else
                     if (chkEnemyOder()) {
@@ -477,7 +477,7 @@ public class p_edit : MonoBehaviour
                 case BTN_WRIT:  // QR書き出し
                     GameUtil.playSE("se_btn_ok");
                     if (strStgLbl == null || strStgLbl == string.Empty) {
-                        p_main.initDlg(7, -1);
+                        p_main.initDlg(p_main.DLG_STGNAME_NONE, -1);
                     }
                     else {
                         objQRW = GameUtil.getPrefab("prefQRW");
@@ -538,7 +538,7 @@ public class p_edit : MonoBehaviour
                 return true;
             }
         }
-        p_main.initDlg(6, -1);
+        p_main.initDlg(p_main.DLG_NOTHING_TEAM, -1);
         return false;
     }
 
@@ -605,7 +605,7 @@ public class p_edit : MonoBehaviour
             GameUtil.playSE("se_btn_ok");
             if (chkQR(QRR.strQR)) {
                 Debug.Log("QR:Read Error");
-                p_main.initDlg(12, -1);
+                p_main.initDlg(p_main.DLG_QR_ERROR, -1);
             }
             else if (str2stg(QRR.strQR, true)) {
                 loadMap(false);

@@ -490,15 +490,15 @@ public class p_main : MonoBehaviour {
 					case 0:
 						GameUtil.playSE("se_btn_ok");
 						switch( s_dlgId ){
-							case DLG_ESCAPE:		p_play.s_execFunction = 1;	break;
-							case DLG_DELETEMAP:		p_edit.s_execFunction = 1;	break;
-							case DLG_DELREADMAP:	p_edit.s_execFunction = 1;	break;
-							case DLG_RANDOMMAP:		p_edit.s_execFunction = 2;	break;
-							case DLG_DEL_TEAM:		p_team.s_execFunction = 1;	break;
-							case DLG_RND_TEAM:		p_team.s_execFunction = 2;	break;
+							case DLG_ESCAPE:		p_play.s_execFunction = p_play.FUNC_ESCAPE;	break;
+							case DLG_DELETEMAP:		p_edit.s_execFunction = p_edit.FUNC_DELETEMAP;	break;
+							case DLG_DELREADMAP:	p_edit.s_execFunction = p_edit.FUNC_DELETEMAP;	break;
+							case DLG_RANDOMMAP:		p_edit.s_execFunction = p_edit.FUNC_RANDOMMAP;	break;
+							case DLG_DEL_TEAM:		p_team.s_execFunction = p_team.FUNC_DEL_TEAM;	break;
+							case DLG_RND_TEAM:		p_team.s_execFunction = p_team.FUNC_RND_TEAM;	break;
 							case DLG_NOTHING_TEAM:	changeScene(5);				break;
-							case DLG_TKT_ASK_MOVIE:	p_slct.s_execFunction = 1;	break;
-							case DLG_ASK_PLAY:		p_slct.s_execFunction = 2;	break;
+							case DLG_TKT_ASK_MOVIE:	p_slct.s_execFunction = p_slct.FUNC_TKT_RECOVER;	break;
+							case DLG_ASK_PLAY:		p_slct.s_execFunction = p_slct.FUNC_GO2_PLAY;	break;
 						}
 						destroyDlg();
 						break;

@@ -294,7 +294,7 @@ public class p_team : MonoBehaviour {
             sum += GameUtil.getRecord(50 + i);
         }
         if (sum == 0) {
-            p_main.initDlg(13, -1);
+            p_main.initDlg(p_main.DLG_TNK_STOCK0, -1);
             GameUtil.addRecord(50 + 0, 10);
             tnkVNUM[0] += 10;
         }
@@ -458,11 +458,11 @@ public class p_team : MonoBehaviour {
                     break;
                 case BTN_DELT:
                     GameUtil.playSE("se_btn_ok");
-                    p_main.initDlg(4, -1);
+                    p_main.initDlg(p_main.DLG_DEL_TEAM, -1);
                     break;
                 case BTN_RNDM:
                     GameUtil.playSE("se_btn_ok");
-                    p_main.initDlg(5, -1);
+                    p_main.initDlg(p_main.DLG_RND_TEAM, -1);
                     break;
                 case BTN_L:
                     GameUtil.playSE("se_btn_ok");
@@ -586,7 +586,7 @@ public class p_team : MonoBehaviour {
                 return true;
             }
         }
-        p_main.initDlg(6, -1);
+        p_main.initDlg(p_main.DLG_NOTHING_TEAM, -1);
         return false;
     }
 
