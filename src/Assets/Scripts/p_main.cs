@@ -26,8 +26,8 @@ public class p_main : MonoBehaviour {
 	private const int	DLG_WND			=  1;
 	private const int	DLG_ICN			=  2;
 	private const int	DLG_BTN			=  3;
-	private const float	DLG_LR_X		=  -1.0f*100;	//中心からの距離
-	private const float	DLG_LR_Y		=  -1.0f*205;
+	private const float	DLG_LR_X		= -100;	//中心からの距離
+	private const float	DLG_LR_Y		= -205;
 	private const int	STDY_PAGE_FAST	=  0;
 	private const int	STDY_PAGE_LAST	=  1;
 	private const int	STDY_NUM		= 15;			//星数
@@ -76,7 +76,7 @@ public class p_main : MonoBehaviour {
 
 		//デフォルト値（下記は数値が入る）
 		GameUtil.setRecord(  0, 1 );		//セーブデータある
-		GameUtil.setRecord( 50, DLG_TKT_ASK_MOVIE );
+		GameUtil.setRecord( 50, 14 );
 
 		for( int i = 0; i < 10; i++ ){
 			GameUtil.setRecord( 30+i, 100 );
@@ -164,7 +164,7 @@ public class p_main : MonoBehaviour {
 			if( m_page == p_main.s_stdyPage ){	//このページ
 				m_pos.x += 500 + (sId%p_main.STDY_SET)*100;	//←右にオフセットする
 			}else if( m_page < p_main.s_stdyPage ){
-				m_pos.x = -1.0f*960;
+				m_pos.x = -960;
 			}else{
 				m_pos.x = 960;
 			}
@@ -193,7 +193,7 @@ public class p_main : MonoBehaviour {
 		public bool update(){
 			float mv = 2000;					//移動速度
 			m_go2.x = (m_page-p_main.s_stdyPage) * 480;	//表示位置
-			m_pos = Vector2.MoveTowards( m_pos, new Vector2( m_go2.x, m_go2.y ), mv*Time.deltaTime );
+			m_pos = Vector2.MoveTowards( m_pos, m_go2, mv*Time.deltaTime );
 
 			int tx = (int)m_pos.x;
 			int ty = (int)m_pos.y;
@@ -236,7 +236,6 @@ public class p_main : MonoBehaviour {
 
 		s_digScl = 0;			//ダイアログだんだん拡大
 		s_dlgId  = dlgId;
-		int d	= 0;
 		bool yn = false;	//はい・いいえ（はいだけ）
 		s_useLR = false;	//左右ボタンを使用する
 		string icn	= null;	//表面に表示するアイコン
@@ -253,8 +252,6 @@ public class p_main : MonoBehaviour {
 		float sy = 1;
 		int x = -80;		//ボタン位置
 		int y =-80;
-
-		d = dlgId;
 
 		switch( dlgId ){
 			case DLG_ESCAPE:
@@ -275,7 +272,7 @@ public class p_main : MonoBehaviour {
 				GameUtil.playJGL("jgl_clear");
 				yn = true;
 				x = 0;
-				s = GameUtil.getTextResouce( "j_name_ara", arg) + GameUtil.getTextResouce( "j_dlg", d );
+				s = GameUtil.getTextResouce( "j_name_ara", arg) + GameUtil.getTextResouce( "j_dlg", dlgId );
 				break;
 			case DLG_OPEN_GET:	// 宝箱に触った場合
 				icn = "btn_stg_get0";
@@ -297,7 +294,7 @@ public class p_main : MonoBehaviour {
 				icn = "btn_tnk" + arg;
 				yn = true;
 				x = 0;
-				s = "\n\n\n" + p_team.tankName(arg) + GameUtil.getTextResouce( "j_dlg", d );
+				s = "\n\n\n" + p_team.tankName(arg) + GameUtil.getTextResouce( "j_dlg", dlgId );
 				break;
 			case DLG_TNK_STOCK0:
 				GameUtil.stopBGM();
@@ -363,7 +360,7 @@ public class p_main : MonoBehaviour {
 					icn = "rslt_amy";
 					icns = "anm"+(ak-1);
 				}
-				s = GameUtil.getTextResouce( "j_dlg", d );
+				s = GameUtil.getTextResouce( "j_dlg", dlgId );
 				s = s.Replace( "_STDYGET_", helf );
 				break;
 		}
@@ -374,11 +371,11 @@ public class p_main : MonoBehaviour {
 			dlg[DLG_BTN+0] =  new GameSprite( btny, "Dlg", new Vector3(x,y, 0), null, objDlg );
 		}else{
 			dlg[DLG_BTN+0] =  new GameSprite( btny, "Dlg", new Vector3(x,y, 0), null, objDlg );
-			dlg[DLG_BTN+1] =  new GameSprite( btnn, "Dlg", new Vector3(-1.0f*x,y, 0), null, objDlg );
+			dlg[DLG_BTN+1] =  new GameSprite( btnn, "Dlg", new Vector3(-x,y, 0), null, objDlg );
 		}
 		if( s_useLR ){
 			dlg[DLG_BTN+2] =  new GameSprite( "btn_l", "Dlg", new Vector3(DLG_LR_X,DLG_LR_Y, 0), null, objDlg );
-			dlg[DLG_BTN+3] =  new GameSprite( "btn_r", "Dlg", new Vector3(-1.0f*DLG_LR_X,DLG_LR_Y, 0), null, objDlg );
+			dlg[DLG_BTN+3] =  new GameSprite( "btn_r", "Dlg", new Vector3(-DLG_LR_X,DLG_LR_Y, 0), null, objDlg );
 		}
 
 
@@ -393,7 +390,7 @@ public class p_main : MonoBehaviour {
 		}
 
 		if( s == null ){
-			s = GameUtil.getTextResouce( "j_dlg", d );
+			s = GameUtil.getTextResouce( "j_dlg", dlgId );
 		}
 		if( s_dlgId == DLG_STDY_LIST ){
 			dlgTxt = new GameText[2];
@@ -437,7 +434,7 @@ public class p_main : MonoBehaviour {
 
 	//入力待ち
 	public static bool showDlg(){
-		return ( s_dlgId == -1 ) ? false : true;
+		return s_dlgId != -1;
 	}
 
 	public static bool updateDlg(){
@@ -448,7 +445,7 @@ public class p_main : MonoBehaviour {
 			objDlg.transform.localScale = new Vector3( s_digScl,s_digScl, 1 );
 			dlg[DLG_FIL].setAlpha(0.7f*s_digScl);
 			for( int i = 0; i < dlgTxt.Length; i++ ){
-				dlgTxt[i].setActive( ( s_digScl >= 1 ) ? true : false );
+				dlgTxt[i].setActive( s_digScl >= 1 );
 			}
 
 			return true;
@@ -470,18 +467,18 @@ public class p_main : MonoBehaviour {
 			if( dlg[DLG_BTN+i] == null ) continue;
 			int tx = (int)dlg[DLG_BTN+i].getPosX();
 			int ty = (int)dlg[DLG_BTN+i].getPosY();
-			int tw = (int)dlg[DLG_BTN+i].getWidth();
-			int th = (int)dlg[DLG_BTN+i].getHeight();
+			int tw = dlg[DLG_BTN+i].getWidth();
+			int th = dlg[DLG_BTN+i].getHeight();
 			if( i == 2 ){
 				tx = -100;
 				tw = 60;
 				th = 40;
-				dlg[DLG_BTN+i].setActive( ( s_stdyPage > STDY_PAGE_FAST ) ? true : false );
+				dlg[DLG_BTN+i].setActive( s_stdyPage > STDY_PAGE_FAST );
 			}else if( i == 3 ){
 				tx = 100;
 				tw = 60;
 				th = 40;
-				dlg[DLG_BTN+i].setActive( ( s_stdyPage < STDY_PAGE_LAST ) ? true : false );
+				dlg[DLG_BTN+i].setActive( s_stdyPage < STDY_PAGE_LAST );
 			}
 			if( !dlg[DLG_BTN+i].getActive() ) continue;
 
@@ -668,7 +665,7 @@ public class p_main : MonoBehaviour {
 		int x		= int.Parse( st[0] );
 		int y		= int.Parse( st[1] );
 		trlSpr[0].setPosXY( x, y );
-		trlSpr[1].setPosXY( x+160*trlPos, y+-1.0f*175 );
+		trlSpr[1].setPosXY( x+160*trlPos, y-175 );
 		if( st[2] == "tbgn" || st[2] == "tend" || st[2] == "tfrk" ){
 			trlSpr[2].setSprite( "trl_tbgn" );
 		}else{
@@ -676,7 +673,7 @@ public class p_main : MonoBehaviour {
 		}
 		if( st[2] == "next"  || st[2] == "clos" ){
 			trlBtnPos.x	= x+160*trlPos;
-			trlBtnPos.y	= (y+-1.0f*280);
+			trlBtnPos.y	= y-280;
 			trlTrg = GameUtil.TOUCH_END;
 		}else{
 			trlBtnPos.x	= int.Parse( st[3] );
@@ -701,10 +698,10 @@ public class p_main : MonoBehaviour {
 
 		trlOrg = st[5] = st[5].Replace("^","\n");
 		trlViw = string.Empty;
-		trlTxt.setPosXY( x -130 -30*trlPos, y +-27 );
+		trlTxt.setPosXY( x -130 -30*trlPos, y -27 );
 		trlTxt.setText( trlViw );
 
-		trlTouchGame = ( trlBtnMove == 0 ) ? false : true;
+		trlTouchGame = trlBtnMove != 0;
 		trlCnt = 0;
 
 		trlStep++;
@@ -736,7 +733,7 @@ public class p_main : MonoBehaviour {
 		if( trlScl < 1 ){
 			trlScl = GameUtil.MoveTowards( trlScl, 1, 5.0f*Time.deltaTime );
 			trlObj.transform.localScale = new Vector3( trlScl,trlScl, 1 );
-			trlTxt.setActive( ( trlScl >= 1 ) ? true : false );
+			trlTxt.setActive( trlScl >= 1 );
 			return true;
 		}
 
@@ -756,8 +753,8 @@ public class p_main : MonoBehaviour {
 
 		int tx = (int)trlBtnPos.x;
 		int ty = (int)trlBtnPos.y;
-		int tw = (int)trlSpr[2].getWidth() +20;
-		int th = (int)trlSpr[2].getHeight()+20;	//サイズをボタンより大きくしておく
+		int tw = trlSpr[2].getWidth() +20;
+		int th = trlSpr[2].getHeight()+20;	//サイズをボタンより大きくしておく
 
 		ammTrl();
 
@@ -821,7 +818,7 @@ public class p_main : MonoBehaviour {
 		my = 8*Mathf.Sin(Time.time*10.0f);	//ゆらゆら震わせる
 		if( my < 0 ) my = 0;
 		trlSpr[3].setPosXY( trlArwPos.x+mx, trlArwPos.y+my );
-		trlSpr[3].setActive( ( trlArwPos.x == -999 )? false : true );
+		trlSpr[3].setActive( trlArwPos.x != -999 );
 	}
 
 	//trlObjの存在を見る
