@@ -24,7 +24,7 @@ public class p_menu : MonoBehaviour {
 		// activate each system
 		GameObject gobj=GameObject.Find ("AdfurikunUtility");
 		AdfurikunUtility	c_adfuri=gobj.GetComponent<AdfurikunUtility>();
-		c_adfuri.showBannerAd(IMG_BG);
+		c_adfuri.showBannerAd(0);
 
 		// 空のコンポーネントにスプライトを登録し描画させる
 		// To make GameSprite render as a sprite, additional components are needed.
@@ -35,15 +35,15 @@ public class p_menu : MonoBehaviour {
 		img[IMG_BG].setAlpha(0);
 		isBtnLock=new bool[3+1];
 		btn=new GameSprite[3+1];	// selection of chararactor/hidden commands
-		int		d0=-80;
-		for(int i0=0;i0<3;i0++){
-			float	x0=-30+30*i0+DIST_MOVE;
-			float	y0=40+(d0*i0);
-			btn[i0]=new GameSprite("btn_menu"+i0,"Char",new Vector3(x0,y0,0),null,null);
-			isBtnLock[i0]=(i0>0) && (GameUtil.getRecord(12)<5);
-			if(isBtnLock[i0]){
-				btn[i0].setColor(0xaaaaaa);
-				img[1+i0]=new GameSprite("i_lock","Char",new Vector3(x0,y0,-10),null,null);
+		int		dy=-80;
+		for(int i=0;i<3;i++){
+			float	x=-30+30*i+DIST_MOVE;
+			float	y=40+(dy*i);
+			btn[i]=new GameSprite("btn_menu"+i,"Char",new Vector3(x,y,0),null,null);
+			isBtnLock[i]=(i>0) && (GameUtil.getRecord(12)<5);
+			if(isBtnLock[i]){
+				btn[i].setColor(0xaaaaaa);
+				img[1+i]=new GameSprite("i_lock","Char",new Vector3(x,y,-10),null,null);
 			}
 		}
 		isBtnLock[3]=false;
@@ -66,37 +66,37 @@ public class p_menu : MonoBehaviour {
 		GameUtil.playBGM("bgm_titl");
 		// ------------------------------------
 		// デモ表示用のキャラバレット制御
-		for(int i0=0;i0<(3);i0++){
-			if(demoStep<=i0){continue;}
-			brnkCnt[i0]=GameUtil.MoveTowards(brnkCnt[i0],0,Time.deltaTime);
-			float nx=-30+30*i0+GameUtil.rnd(-5,5)*brnkCnt[i0];
-			float ny=40+GameUtil.rnd(-5,5)*brnkCnt[i0];
-			int d0=-80;
-			btn[i0].setPosXY(nx,ny+(d0*i0));
+		for(int i=0;i<3;i++){
+			if(demoStep<=i){continue;}
+			brnkCnt[i]=GameUtil.MoveTowards(brnkCnt[i],0,Time.deltaTime);
+			float nx=-30+30*i+GameUtil.rnd(-5,5)*brnkCnt[i];
+			float ny=40+GameUtil.rnd(-5,5)*brnkCnt[i];
+			int dy=-80;
+			btn[i].setPosXY(nx,ny+(dy*i));
 		}
 
 		// ------------------------------------
 		// デモ表示
-		if(demoStep<(3)){
+		if(demoStep<3){
 			float	alpha=Mathf.Min(1,c_updateCnt*4);
 			img[IMG_BG].setAlpha(alpha);
 			btn[3].setAlpha(alpha);
-			int		d1=-30+30*demoStep;
-			int		d2=40;
-			int		d0=-80;
+			int		gx=-30+30*demoStep;
+			int		gy=40;
+			int		dy=-80;
 			if((c_updateCnt>0.25f)
-			&& btn[demoStep].MoveTowards(new Vector2((float)d1,(float)d2+(d0*demoStep)),Time.deltaTime*DIST_MOVE*3)
+			&& btn[demoStep].MoveTowards(new Vector2(gx,gy+(dy*demoStep)),Time.deltaTime*DIST_MOVE*3)
 			){
 				brnkCnt[demoStep]=0.25f;
 				GameUtil.playSE("se_explosion");
 				demoStep++;
 			}
 			// lockマーク
-			for(int i0=0;i0<(btn.Length);i0++){
-				if(!isBtnLock[i0]){continue;}
-				float	x0=btn[i0].getPosX();
-				float	y0=btn[i0].getPosY();
-				img[1+i0].setPosXY(x0,y0);
+			for(int i=0;i<btn.Length;i++){
+				if(!isBtnLock[i]){continue;}
+				float	x=btn[i].getPosX();
+				float	y=btn[i].getPosY();
+				img[1+i].setPosXY(x,y);
 			}
 			c_updateCnt+=Time.deltaTime;
 			return;
@@ -108,16 +108,16 @@ public class p_menu : MonoBehaviour {
 
 		// ------------------------------------
 		// 選択を受け付ける状態
-		for(int i1=0;i1<(btn.Length);i1++){
-			int	x3=(int)btn[i1].getPosX();
-			int	y3=(int)btn[i1].getPosY();
-			int	w3=btn[i1].getWidth();
-			int	h3=btn[i1].getHeight();
-			if(isBtnLock[i1]){
-				btn[i1].setColor(0xaaaaaa);
+		for(int i=0;i<btn.Length;i++){
+			int	x=(int)btn[i].getPosX();
+			int	y=(int)btn[i].getPosY();
+			int	w=btn[i].getWidth();
+			int	h=btn[i].getHeight();
+			if(isBtnLock[i]){
+				btn[i].setColor(0xaaaaaa);
 			}else{
-				if(GameUtil.isTouchEventCenter(GameUtil.TOUCH_END,x3,y3,w3,h3)){
-					switch(i1){
+				if(GameUtil.isTouchEventCenter(GameUtil.TOUCH_END,x,y,w,h)){
+					switch(i){
 					case 0:
 						GameUtil.playSE("se_explosion");
 						p_main.changeScene(1);
@@ -138,27 +138,27 @@ public class p_menu : MonoBehaviour {
 						break;
 					}
 					break;
-				}else if(GameUtil.isTouchEventCenter(GameUtil.TOUCH_PRESS,x3,y3,w3,h3)){
-					btn[i1].setScale(1.2f);
-					btn[i1].setColor(0xaaaaaa);
+				}else if(GameUtil.isTouchEventCenter(GameUtil.TOUCH_PRESS,x,y,w,h)){
+					btn[i].setScale(1.2f);
+					btn[i].setColor(0xaaaaaa);
 					c_updateCnt=0;
 				}else{
-					btn[i1].setScaleGo2One(Time.deltaTime);
-					btn[i1].setColor(0xffffff);
+					btn[i].setScaleGo2One(Time.deltaTime);
+					btn[i].setColor(0xffffff);
 				}
 			}
 		}
 		if(4.0f<=c_updateCnt){
 			float	ct=(c_updateCnt-4.0f)*2;
-			int		s1=(int)ct;
-			if(s1>=btn.Length){
-				s1=0;
+			int		sel=(int)ct;
+			if(sel>=btn.Length){
+				sel=0;
 				c_updateCnt=0;
 			}else{
 				float	rx=1.2f;
 				ct%=1.0f;
 				float	sx=(ct<0.5f)?1+(rx-1)*2*ct:rx-(rx-1)*2*(ct-0.5f);
-				if(!isBtnLock[s1]){btn[s1].setScale(sx);}
+				if(!isBtnLock[sel]){btn[sel].setScale(sx);}
 			}
 		}
 		c_updateCnt+=Time.deltaTime;
