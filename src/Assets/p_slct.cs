@@ -65,8 +65,8 @@ public class p_slct : MonoBehaviour {
 	private const int REC_MISSION   = 12;
 	private const int REC_PAGE      = 16;
 	private const int REC_MAP_INFO  = 18;
-	private const int REC_1DAY_INFO = 19;
-	private const int REC_LOCK_INFO = 20;
+	private const int REC_LOST_INFO = 19;
+	private const int REC_OPEN_INFO = 20;
 	private const int REC_LUCKY     = 21;
 	private const int REC_TODAY     = 22;
 	private const int REC_1DAY_DONE = 24;
@@ -78,8 +78,8 @@ public class p_slct : MonoBehaviour {
 	private const int REC_VOICE     = 340;
 
 	//ダイアログ番号
-	private const int DLG_LOCK_LIFT   = 8;
-	private const int DLG_1DAY_ADD    = 9;
+	private const int DLG_OPEN_GET    = 8;
+	private const int DLG_LOST_GET    = 9;
 	private const int DLG_GACHA_GET   = 10;
 	private const int DLG_MAP_ADD     = 11;
 	private const int DLG_TKT_NG      = 14;
@@ -91,7 +91,7 @@ public class p_slct : MonoBehaviour {
 	//シーン番号
 	private const int SCENE_TITLE  = 0;
 	private const int SCENE_PLAY   = 2;
-	private const int SCENE_SCHOOL = 5;
+	private const int SCENE_TEAM   = 5;
 
 	//タッチイベント
 	private const int EVT_UPON  = 1;
@@ -167,14 +167,14 @@ public class p_slct : MonoBehaviour {
 			m_obj.transform.localPosition = new Vector3(x, y, 0);
 
 			m_spr = new GameSprite[4];
-			string sprName = (m_state == 0)? "btn_stg_clear" : "btn_stg_lock";
+			string sprName = (m_state == STG_CLER)? "btn_stg_clear" : "btn_stg_lock";
 			int g = m_no + 1;
 			m_spr[0] = new GameSprite(sprName, "UI", new Vector3(0, 0, 0), null, m_obj);
-			if(m_state == 2){
+			if(m_state == STG_LOCK){
 				m_spr[1] = new GameSprite("i_lock", "UI", new Vector3(0, 2, -1), null, m_obj);
 			}else{
-				m_spr[1] = new GameSprite("i_num", "UI", new Vector3(-12, -10, -1), "anm" + (g / IMG_LND), m_obj);
-				m_spr[2] = new GameSprite("i_num", "UI", new Vector3( 12, -10, -1), "anm" + (g % IMG_LND), m_obj);
+				m_spr[1] = new GameSprite("i_num", "UI", new Vector3(-12, -10, -1), "anm" + (g / 10), m_obj);
+				m_spr[2] = new GameSprite("i_num", "UI", new Vector3( 12, -10, -1), "anm" + (g % 10), m_obj);
 			}
 
 			m_obj.transform.localScale = new Vector3(1.0f, 1.0f, 1);
@@ -189,7 +189,7 @@ public class p_slct : MonoBehaviour {
 		}
 
 		public void update(){
-			if(m_state == 2){ return; }
+			if(m_state == STG_LOCK){ return; }
 
 			int x = (int)m_obj.transform.position.x;
 			int y = (int)m_obj.transform.position.y;
@@ -205,7 +205,7 @@ public class p_slct : MonoBehaviour {
 				}
 			}else if(GameUtil.isTouchEventCenter(EVT_HOLD, x, y, w, h)){
 				m_scale = 1.2f;
-			}else if(m_state == 1){
+			}else if(m_state == STG_CRNT){
 				m_scale = 1.2f + 0.2f * Mathf.Sin(Time.time * 5);
 			}else{
 				m_scale = GameUtil.MoveTowards(m_scale, 1.0f, Time.deltaTime);
@@ -236,7 +236,7 @@ public class p_slct : MonoBehaviour {
 			m_obj.transform.localPosition = new Vector3(x, y, 0);
 
 			m_spr = new GameSprite[2];
-			string sprName = (m_typ == 5)? "btn_stg_1day" : "btn_stg_get0";
+			string sprName = (m_typ == GTYP_1DAY)? "btn_stg_1day" : "btn_stg_get0";
 			m_spr[0] = new GameSprite(sprName, "UI", new Vector3(0, 0, 0), null, m_obj);
 			m_spr[1] = new GameSprite("i_lock", "UI", new Vector3(0, 2, -1), null, m_obj);
 
@@ -263,16 +263,16 @@ public class p_slct : MonoBehaviour {
 			int nowSec = GameUtil.nowSec();
 
 			if(GameUtil.getRecord(REC_MISSION) < TBL_GETOPEN[m_typ]){
-				m_state = 2;
+				m_state = GET_LOCK;
 				m_spr[1].setSprite("i_lock");
 				m_spr[1].setActive(true);
-			}else if(m_typ == 5){ //1day
+			}else if(m_typ == GTYP_1DAY){ //1day
 				if(GameUtil.getRecord(REC_1DAY_DONE) == 0){
-					m_state = 0;
+					m_state = GET_OPEN;
 					m_spr[1].setSprite("i_open");
 					m_spr[1].setActive((isInScreen() && ((Time.time * 1.5f) % 2 < 1)));
 				}else{
-					m_state = 1;
+					m_state = GET_WAIT;
 					m_scale = 1;
 					m_spr[1].setSprite("i_wait");
 					m_spr[1].setActive(isInScreen());
@@ -281,15 +281,15 @@ public class p_slct : MonoBehaviour {
 					m_txt.setActive(!p_main.showDlg());
 				}
 			}else if(lastSec == 0){
-				m_state = 3;
+				m_state = GET_ENMY;
 				m_spr[1].setSprite("i_enmy");
 				m_spr[1].setActive((isInScreen() && ((Time.time * 1.5f) % 2 < 1)));
 			}else if(nowSec > lastSec){
-				m_state = 0;
+				m_state = GET_OPEN;
 				m_spr[1].setSprite("i_open");
 				m_spr[1].setActive((isInScreen() && ((Time.time * 1.5f) % 2 < 1)));
 			}else{
-				m_state = 1;
+				m_state = GET_WAIT;
 				m_scale = 1;
 				m_spr[1].setSprite("i_wait");
 				m_spr[1].setActive(isInScreen());
@@ -303,7 +303,7 @@ public class p_slct : MonoBehaviour {
 				m_txt.setActive(!p_main.showDlg());
 			}
 
-			m_txt.setActive((m_state == 1 && isInScreen() && !p_main.showDlg()));
+			m_txt.setActive((m_state == GET_WAIT && isInScreen() && !p_main.showDlg()));
 		}
 		void execGacha(){
 			int nowSec  = GameUtil.nowSec();
@@ -325,16 +325,16 @@ public class p_slct : MonoBehaviour {
 
 		public void update(){
 			chkState();
-			if(m_state == 2){ return; }
+			if(m_state == GET_LOCK){ return; }
 			
 			int x = (int)m_obj.transform.position.x;
 			int y = (int)m_obj.transform.position.y;
 			int w = m_spr[0].getWidth();
 			int h = m_spr[0].getHeight();
-			if(m_state != 1 && GameUtil.isTouchEventCenter(EVT_TOUCH, x, y, w, h)){
+			if(m_state != GET_WAIT && GameUtil.isTouchEventCenter(EVT_TOUCH, x, y, w, h)){
 				GameUtil.playSE("se_btn_ok");
-				if(m_state == 0){
-					if(m_typ == 5){ //1day
+				if(m_state == GET_OPEN){
+					if(m_typ == GTYP_1DAY){ //1day
 						if(chkTkt() && p_team.chkTeamOder()){
 							GameUtil.setRecord(REC_STAGE, 55);
 							GameUtil.setRecord(REC_EVENT, 4);
@@ -343,14 +343,14 @@ public class p_slct : MonoBehaviour {
 					}else{
 						execGacha();
 					}
-				}else if(m_state == 3){ //めぼしい獲物
+				}else if(m_state == GET_ENMY){ //めぼしい獲物
 					if(chkTkt() && p_team.chkTeamOder()){
 						GameUtil.setRecord(REC_STAGE, m_typ);
 						GameUtil.setRecord(REC_EVENT, 3);
 						p_main.initDlg(DLG_STG_START, -1);
 					}
 				}
-			}else if(m_state != 1 && GameUtil.isTouchEventCenter(EVT_HOLD, x, y, w, h)){
+			}else if(m_state != GET_WAIT && GameUtil.isTouchEventCenter(EVT_HOLD, x, y, w, h)){
 				m_scale = 1.2f;
 			}else{
 				m_scale = GameUtil.MoveTowards(m_scale, 1.0f, Time.deltaTime);
@@ -383,26 +383,26 @@ public class p_slct : MonoBehaviour {
 
 		public void update(){
 			float v = -40.0f;
-			if(m_state == 2){
+			if(m_state == KS_DISA){
 				v = v * 6;
 			}
 			m_pos.x += (Time.deltaTime * v);
 			switch(m_state){
-				case 0:
+				case KS_FREE:
 					int w = (int)(m_spr[0].getWidth() * 1.5f);
 					int h = w;
 					int x = (int)(m_pos.x + objScroll.transform.localPosition.x);
 					int y = (int)(m_pos.y - w);
 					if(GameUtil.isTouchEventCenter(EVT_UPON, x, y, w, h)){
-						m_state = 1;
+						m_state = KS_ROLL;
 						addTkt(false);
 					}
 					break;
-				case 1:
+				case KS_ROLL:
 					m_rot = GameUtil.MoveTowards(m_rot, -360, (Time.deltaTime * 360) * 2);
 					if(m_rot == -360){
 						m_rot = 0; 
-						m_state = 2;
+						m_state = KS_DISA;
 					}
 					break;
 				default: break;
@@ -442,7 +442,7 @@ public class p_slct : MonoBehaviour {
 
 
 		//entity graphs
-		btn = new GameSprite[5];
+		btn = new GameSprite[BTN_NUM];
 		btn[BTN_EXIT] = new GameSprite("btn_exit", "UI", new Vector3( 200, -280, 0));
 		btn[BTN_L]    = new GameSprite("btn_l",    "UI", new Vector3(BTN_ARROW_X, BTN_ARROW_Y, 0));
 		btn[BTN_R]    = new GameSprite("btn_r",    "UI", new Vector3( 220, 0, 0));
@@ -462,19 +462,19 @@ public class p_slct : MonoBehaviour {
 		//stage buttons
 		stgBtn = new StgBtn[STG_NUM];
 		for(int i = 0; i < STG_NUM; ++i){
-			int page = i / IMG_LND;
-			int sel = TBL_BTNPOS[page, i % IMG_LND]; //select page order
+			int page = i / 10;
+			int sel = TBL_BTNPOS[page, i % 10]; //select page order
 
 			int x = landMarkPosX(page, sel);
 			int y = landMarkPosY(page, sel);
 
-			int state = 2;
+			int state = STG_LOCK;
 			int stg = GameUtil.getRecord(REC_MISSION);
-			if(i == stg){ state = 1; } //CRNT
-			if(i <  stg){ state = 0; } //CLEAR
+			if(i == stg){ state = STG_CRNT; } //CRNT
+			if(i <  stg){ state = STG_CLER; } //CLEAR
 			stgBtn[i] = new StgBtn(i, state, x, y, objScroll);
 			if(i != 0){//root image
-				img[IMG_ROOT_STG + (i - 1)] = createRoot(stgBtn[i-1].pos(), stgBtn[i].pos(), objScroll, ((i % IMG_LND) == 0));
+				img[IMG_ROOT_STG + (i - 1)] = createRoot(stgBtn[i-1].pos(), stgBtn[i].pos(), objScroll, ((i % 10) == 0));
 			}
 		}
 
@@ -482,7 +482,7 @@ public class p_slct : MonoBehaviour {
 		getBtn = new GetBtn[GET_NUM];
 		for(int i = 0; i < GET_NUM; ++i){
 			int typ = i;
-			int sel0 = TBL_BTNPOS[typ, IMG_LND]; //btn00
+			int sel0 = TBL_BTNPOS[typ, 10]; //btn00
 			int x0 = landMarkPosX(typ, sel0);
 			int y0 = landMarkPosY(typ, sel0);
 			getBtn[i] = new GetBtn(i, x0, y0, objScroll);
@@ -509,17 +509,17 @@ public class p_slct : MonoBehaviour {
 		img[IMG_SEA] = new GameSprite("map_sea0", "Back", new Vector3(0, 0, 10));
 
 		//エディットになったなどのダイアログ
-		int nowStg = GameUtil.getRecord(REC_MISSION) / IMG_LND;
+		int nowStg = GameUtil.getRecord(REC_MISSION) / 10;
 		int maxStg = GameUtil.getRecord(REC_MAP_INFO);
 		if(nowStg > maxStg){
 			p_main.initDlg(DLG_MAP_ADD, maxStg);
 			GameUtil.addRecord(REC_MAP_INFO, 1);
-		}else if(GameUtil.getRecord(REC_1DAY_INFO) != 0){
-			GameUtil.setRecord(REC_1DAY_INFO, 0);
-			p_main.initDlg(DLG_1DAY_ADD, -1);
-		}else if(GameUtil.getRecord(REC_LOCK_INFO) != 0){
-			GameUtil.setRecord(REC_LOCK_INFO, 0);
-			p_main.initDlg(DLG_LOCK_LIFT, -1);
+		}else if(GameUtil.getRecord(REC_LOST_INFO) != 0){
+			GameUtil.setRecord(REC_LOST_INFO, 0);
+			p_main.initDlg(DLG_LOST_GET, -1);
+		}else if(GameUtil.getRecord(REC_OPEN_INFO) != 0){
+			GameUtil.setRecord(REC_OPEN_INFO, 0);
+			p_main.initDlg(DLG_OPEN_GET, -1);
 		}
 
 		setHeadText();
@@ -626,11 +626,11 @@ public class p_slct : MonoBehaviour {
 			int h = btn[i].getHeight();
 			if(i == BTN_L){
 				x = (int)BTN_ARROW_X;
-				w = STG_NUM;
+				w = 60;
 				h = 480;
 			}else if(i == BTN_R){
 				x = (int)-BTN_ARROW_X;
-				w = STG_NUM;
+				w = 60;
 				h = 480;
 			}
 
@@ -652,7 +652,7 @@ public class p_slct : MonoBehaviour {
 						break;
 					case BTN_TEAM: //team
 						GameUtil.playSE("se_btn_ok");
-						p_main.changeScene(SCENE_SCHOOL);
+						p_main.changeScene(SCENE_TEAM);
 						break;
 					case BTN_STDY: //studyvoice
 						GameUtil.playSE("se_btn_ok");
@@ -677,14 +677,14 @@ public class p_slct : MonoBehaviour {
 	}
 
 	void updateTkt(bool isUpdate = false){
-		int poxX = -180; //45 stride
+		int posX = -180; //45 stride
 		int posY = 266;
 
 		if(img[IMG_TKTBLN] == null){
 			isUpdate = true;
 
 			for(int i = 0; i < MAX_TKT; ++i){
-	 			int px = poxX + 45 * i;
+	 			int px = posX + 45 * i;
 				int py = posY;
 	 			img[IMG_TKTICN + i] = new GameSprite("tkt_icn", "Char", new Vector3(px, py, 0));
 			}
@@ -718,7 +718,7 @@ public class p_slct : MonoBehaviour {
 		img[IMG_TKTBLN].setActive(t0 < MAX_TKT);
 
 
-		int dx = poxX + (45 * t0);
+		int dx = posX + (45 * t0);
 		int dy = posY -4;
 		txt[TXT_TKT_TIME].setPosXY(dx, dy + 32);
 		img[IMG_TKTBLN].setPosXY(dx, dy -1);
@@ -781,11 +781,11 @@ public class p_slct : MonoBehaviour {
 	void update_sea(){
 		//島で開放されてない場所を非表示
 		for(int i = 0; i < 5; ++i){
-			int n = 9 + IMG_LND * i;
+			int n = 9 + 10 * i;
 			img[IMG_ROOT_STG + n].setActive(GameUtil.getRecord(REC_MISSION) > n );
 		}
 
-		if(c_updateCnt < 1){ return; };
+		if(c_updateCnt < 1){ return; }
 		c_updateCnt = 0;
 
 		seaAnm = (seaAnm + 1) % 2;
