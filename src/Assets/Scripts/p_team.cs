@@ -56,7 +56,7 @@ public class p_team : MonoBehaviour {
     public float c_updateCnt;
     public static int s_execFunction;
     bool isViewResponse;
-    float c_respocseCnt;
+    float c_responseCnt;
 
     public const int FUNC_DEL_TEAM = 1;
     public const int FUNC_RND_TEAM = 2;
@@ -119,7 +119,7 @@ public class p_team : MonoBehaviour {
             m_spr = new GameSprite[3 + m_lv];
             string name = "amy_team";
             m_spr[0] = new GameSprite(name, obj == null ? "UI" : "Dlg", new Vector3(m_pos.x - 65, m_pos.y, -10f), "anm0", obj);
-            m_spr[1] = new GameSprite("amy_name", obj == null ? "UI" : "Dlg", new Vector3(m_pos.x + 15, m_pos.y + 4, -10f), "anm" + (int)(m_typ/10) + "" + (m_typ % 10), obj);
+            m_spr[1] = new GameSprite("amy_name", obj == null ? "UI" : "Dlg", new Vector3(m_pos.x + 15, m_pos.y + 4, -10f), "anm" + (m_typ / 10) + (m_typ % 10), obj);
             m_spr[2] = new GameSprite("amy_medal", obj == null ? "UI" : "Dlg", new Vector3(m_pos.x - 5, m_pos.y - 12, -10f), "anm" + lv, obj);
             for(int i = 0; i < m_lv; i++) {
                 float w = 80f / m_lv;
@@ -248,7 +248,7 @@ public class p_team : MonoBehaviour {
         isViewResponse = false;
 
         for(int i = 0; i < 10; i++) {
-            int x = TNKSLT_X + 230 * (i / 5);
+            int x = TNKSLT_X + TNKSLT_W * (i / 5);
             int y = TNKSLT_Y + TNKSLT_H * (i % 5);
             img[IMG_SLOT_T + i] = new GameSprite("slot_tnk", "UI", new Vector3(x, y, -3f));
             img[IMG_SLOT_S + i] = new GameSprite("icn_up", "UI", new Vector3(x, y, -5f));
@@ -281,7 +281,7 @@ public class p_team : MonoBehaviour {
             if (GameUtil.getRecord(i + 60) != OFFDAY) {
                 continue;
             }
-            int x = AMYSTK_X + 230 * (j2 / 4);
+            int x = AMYSTK_X + AMYSTK_W * (j2 / 4);
             int y = AMYSTK_Y + AMYSTK_H * (j2 % 4);
             lstAmy.Add(new Amy(new Vector2(x, y), i));
             j2++;
@@ -295,7 +295,7 @@ public class p_team : MonoBehaviour {
         }
         if (sum == 0) {
             p_main.initDlg(p_main.DLG_TNK_STOCK0, -1);
-            GameUtil.addRecord(50 + 0, 10);
+            GameUtil.addRecord(50, 10);
             tnkVNUM[0] += 10;
         }
         isViewResponse = true;
@@ -308,7 +308,7 @@ public class p_team : MonoBehaviour {
     public static void initSlot(GameSprite[] _img, Tnk[] _tnkslot, Amy[] _amyslot, GameObject _obj) {
         int dy = -30;
         for (int i = 0; i < 10; i++) {
-            int x = TNKSLT_X + 230 * (i / 5);
+            int x = TNKSLT_X + TNKSLT_W * (i / 5);
             int y = TNKSLT_Y + TNKSLT_H * (i % 5) + dy;
             _img[IMG_SLOT_T + i] = new GameSprite("slot_tnk", "Dlg", new Vector3(x, y, -23f), null, _obj);
             _img[IMG_SLOT_S + i] = new GameSprite("icn_up", "Dlg", new Vector3(x, y, -25f), null, _obj);
@@ -372,8 +372,8 @@ public class p_team : MonoBehaviour {
             if (img[IMG_STK + i * 2] == null) {
                 img[IMG_STK + i * 2] = new GameSprite("i_num", "Front", new Vector3(x + 8, y ,- 10), "anm0");
                 img[IMG_STK + i * 2 + 1] = new GameSprite("i_num", "Front", new Vector3(x - 8, y, - 10), "anm0");
-                img[IMG_STK + i * 2].setScale((float)2 / 3);
-                img[IMG_STK + i * 2 + 1].setScale((float)2 / 3);
+                img[IMG_STK + i * 2].setScale(2f / 3);
+                img[IMG_STK + i * 2 + 1].setScale(2f / 3);
             }
             int numV = tnkVNUM[i];
             if (numV > 99) {
@@ -477,7 +477,7 @@ public class p_team : MonoBehaviour {
 
             } else if (GameUtil.isTouchEventCenter(GameUtil.TOUCH_PRESS, x, y, w, h)) {
                 if (mvt == null && mva == null && BTN_TNK <= i && i < BTN_NUM) {
-                    int ii = i - 5;
+                    int ii = i - BTN_TNK;
                     mvt = new Tnk(GameUtil.touchPos, ii);
                     mvtSlot = -1;
                     tnkVNUM[ii]--;
@@ -521,7 +521,7 @@ public class p_team : MonoBehaviour {
         int rnum = Mathf.Min(10, numTnkSum);
         for(int i = 0; i < rnum; i++) {
             int n = 0;
-            int x = TNKSLT_X + 230 * (i / 5);
+            int x = TNKSLT_X + TNKSLT_W * (i / 5);
             int y = TNKSLT_Y + TNKSLT_H * (i % 5);
             if (lstAmy.Count > 0) {
                 bool tf = false;
@@ -558,13 +558,12 @@ public class p_team : MonoBehaviour {
     }
 
     int getMaxTnk() {
-        int k = -1;
         for (int i = 7; i >= 0; i--) {
             if (tnkVNUM[i] > 0) {
                 return i;
             }
         }
-        return k;
+        return -1;
     }
 
     int getMaxAmy() {
@@ -621,7 +620,7 @@ public class p_team : MonoBehaviour {
         updateAllAmy();
 
         c_updateCnt += Time.deltaTime;
-        c_respocseCnt -= Time.deltaTime;
+        c_responseCnt -= Time.deltaTime;
     }
 
     void updateAllTnk() {
@@ -703,10 +702,8 @@ public class p_team : MonoBehaviour {
             return;
         }
         for (int i = 0; i < 10; i++) {
-            Rect slot;
-            Rect tnkp;
-            slot = new Rect();
-            tnkp = new Rect();
+            Rect slot = new Rect();
+            Rect tnkp = new Rect();
             slot.center = new Vector2(img[IMG_SLOT_T + i].getPosX(), img[IMG_SLOT_T + i].getPosY());
             tnkp.center = tnk.m_pos;
             tnkp.height = tnkp.width = 38;
@@ -823,7 +820,7 @@ public class p_team : MonoBehaviour {
                 mva = amy;
                 mvaSlot = i;
                 amy = null;
-                c_respocseCnt = 0;
+                c_responseCnt = 0;
                 GameUtil.playSE("se_btn_ok");
                 continue;
             }
@@ -838,7 +835,7 @@ public class p_team : MonoBehaviour {
             amy.setActive(-240 <= amy.m_pos.x && amy.m_pos.x <= 240);
             amy.m_isPowDown = false;
             Vector2 pos;
-            pos.x = AMYSTK_X + 230 * ((i / 4) - amyOffX);
+            pos.x = AMYSTK_X + AMYSTK_W * ((i / 4) - amyOffX);
             pos.y = AMYSTK_Y + AMYSTK_H * (i % 4);
             if (amy.m_pos != pos) {
                 amy.m_pos = Vector2.MoveTowards(amy.m_pos, pos, SPEED_AMY * Time.deltaTime);
@@ -861,9 +858,9 @@ public class p_team : MonoBehaviour {
         }
         if(img[IMG_BLOON] == null) {
             img[IMG_BLOON] = new GameSprite("bln_ok", "UI", new Vector3(0, 0, -10));
-            c_respocseCnt = -1;
+            c_responseCnt = -1;
         }
-        img[IMG_BLOON].setActive(c_respocseCnt > 0);
+        img[IMG_BLOON].setActive(c_responseCnt > 0);
     }
 
     void setAmySlot(Amy amy, int slotId = -1, bool isAddList = false) {
@@ -880,18 +877,12 @@ public class p_team : MonoBehaviour {
             return;
         }
         for (int i = 0; i < 10; i++) {
-            Rect slot;
-            Rect amyp;
-            slot = new Rect();
-            amyp = new Rect();
+            Rect slot = new Rect();
+            Rect amyp = new Rect();
             slot.center = new Vector2(img[IMG_SLOT_A + i].getPosX(), img[IMG_SLOT_A + i].getPosY());
             amyp.center = amy.m_pos;
-            float s = AMY_W;
-            amyp.width = s;
-            slot.width = s;
-            s = 30f;
-            amyp.height = s;
-            slot.height = s;
+            amyp.width = slot.width = AMY_W;
+            amyp.height = slot.height = 30f;
             if (GameUtil.isCrossRect(slot, amyp) || slotId != -1) {
                 if (slotId != -1) {
                     i = slotId;
@@ -924,18 +915,18 @@ public class p_team : MonoBehaviour {
         if(img[IMG_BLOON] == null || !isViewResponse) {
             return;
         }
-        int trl = GameUtil.getRecord(slot + 30) - ASSIGN;
+        int tnk = GameUtil.getRecord(slot + 30) - ASSIGN;
         int ldr = amy.m_typ;
         string spr = "bln_ok";
         if (GameUtil.getRecord(21) == ldr) {
             spr = "bln_vg";
-        } else if (amy.chkPowDown(trl)) {
+        } else if (amy.chkPowDown(tnk)) {
             spr = "bln_ng";
         }
-        float x = TNKSLT_X + 230 * (slot / 5) + 110 - 62;
+        float x = TNKSLT_X + TNKSLT_W * (slot / 5) + 110 - 62;
         float y = TNKSLT_Y + TNKSLT_H * (slot % 5) + 27;
         img[IMG_BLOON].setPosXY(x, y);
         img[IMG_BLOON].setSprite(spr);
-        c_respocseCnt = 2f;
+        c_responseCnt = 2f;
     }
 }
