@@ -107,7 +107,7 @@ public class p_edit : MonoBehaviour
     const int EDIT_MAP = 0;
 
     /** 文字列レコード番号（読み込みマップ） */
-    const int DAILY_MAP = 5;
+    const int READ_MAP = 5;
 
     /** ステージ文字列の項目（タイル） */
     const int IV_TILE = 0;
@@ -261,17 +261,17 @@ public class p_edit : MonoBehaviour
         btn = new GameSprite[BTN_NUM];
 
         // 戻るボタンの配置
-        btn[BTN_EXIT + 0] = new GameSprite("btn_exit", GameSprite.Prefabs.Front, new Vector3(200, -280, 0), null, null);
+        btn[BTN_EXIT] = new GameSprite("btn_exit", GameSprite.Prefabs.Front, new Vector3(200, -280, 0), null, null);
 
         // 削除
-        btn[BTN_DELT + 0] = new GameSprite("btn_del", GameSprite.Prefabs.Front, new Vector3(BTN_ARROW_X, -280, 0), null, null);
+        btn[BTN_DELT] = new GameSprite("btn_del", GameSprite.Prefabs.Front, new Vector3(BTN_ARROW_X, -280, 0), null, null);
 
         // テスト
-        btn[BTN_TEST + 0] = new GameSprite("btn_test", GameSprite.Prefabs.Front, new Vector3(0, -280, 0), null, null);
+        btn[BTN_TEST] = new GameSprite("btn_test", GameSprite.Prefabs.Front, new Vector3(0, -280, 0), null, null);
 
         // 矢印
-        btn[BTN_L + 0] = new GameSprite("btn_l", GameSprite.Prefabs.Front, new Vector3(BTN_ARROW_X, BTN_ARROW_Y, 0), null, null);
-        btn[BTN_R + 0] = new GameSprite(
+        btn[BTN_L] = new GameSprite("btn_l", GameSprite.Prefabs.Front, new Vector3(BTN_ARROW_X, BTN_ARROW_Y, 0), null, null);
+        btn[BTN_R] = new GameSprite(
             "btn_r",
             GameSprite.Prefabs.Front,
             new Vector3(-BTN_ARROW_X, BTN_ARROW_Y, 0),
@@ -282,10 +282,10 @@ public class p_edit : MonoBehaviour
         if (GameUtil.getRecord(OP_EDIT) == 1)
         {
             // ランダム配置
-            btn[BTN_RNDM + 0] = new GameSprite("btn_rnd", GameSprite.Prefabs.Front, new Vector3(-100, -280, 0), null, null);
+            btn[BTN_RNDM] = new GameSprite("btn_rnd", GameSprite.Prefabs.Front, new Vector3(-100, -280, 0), null, null);
 
             // QR書き
-            btn[BTN_WRIT + 0] = new GameSprite(
+            btn[BTN_WRIT] = new GameSprite(
                 "btn_qrwrite",
                 GameSprite.Prefabs.Front,
                 new Vector3(100, -280, 0),
@@ -314,7 +314,7 @@ public class p_edit : MonoBehaviour
         else
         {
             // QR読み
-            btn[BTN_READ + 0] = new GameSprite(
+            btn[BTN_READ] = new GameSprite(
                 "btn_qrread",
                 GameSprite.Prefabs.Front,
                 new Vector3(100, -280, 0),
@@ -390,21 +390,21 @@ public class p_edit : MonoBehaviour
     */
     void updateBtn()
     {
-        int ditpl = 15;
-        bool ismov = p_main.showDlg() || p_main.isTrl();
+        int recPage = 15;
+        bool isLock = p_main.showDlg() || p_main.isTrl();
         if (GameUtil.getRecord(OP_EDIT) == 1) {
-            ditpl = IT_IRON;
+            recPage = 14;
         }
-        int oid = GameUtil.getRecord(ditpl);
-        btn[BTN_L + 0].setActive(oid > 0);
-        btn[BTN_R + 0].setActive(oid < 4);
+        int page = GameUtil.getRecord(recPage);
+        btn[BTN_L].setActive(page > 0);
+        btn[BTN_R].setActive(page < 4);
 
         for (int i = 0; i < btn.Length; i++) {
             if (btn[i] == null || !btn[i].getActive()) {
                 continue;
             }
             int x = (int)btn[i].getPosX(), y = (int)btn[i].getPosY(), w = btn[i].getWidth(), h = btn[i].getHeight();
-            if (ismov) {
+            if (isLock) {
                 btn[i].setScaleGo2One(Time.deltaTime);
                 if (i == p_main.trlActiveBtn) {
                     btn[i].setColor(0xFFFFFF);
@@ -500,8 +500,8 @@ public class p_edit : MonoBehaviour
                 case BTN_R:     // アイテム切り替え
                     GameUtil.playSE("se_btn_ok");
                     saveMap();
-                    oid = (i == BTN_L) ? oid - 1 : oid + 1;
-                    GameUtil.setRecord(ditpl, oid);
+                    page = (i == BTN_L) ? page - 1 : page + 1;
+                    GameUtil.setRecord(recPage, page);
                     loadMap(true);
                     break;
                 }
@@ -559,7 +559,7 @@ public class p_edit : MonoBehaviour
             float yyy = btn[BTN_EDIT + typ].getPosY();
             img[IMG_SLCT].setPosXY(xxx, yyy);
         }
-        img[IMG_SLCT].setActive(slctTil == -1 ? false : true);
+        img[IMG_SLCT].setActive(slctTil != -1);
     }
 
     /* ***************************************************************************
@@ -648,12 +648,12 @@ public class p_edit : MonoBehaviour
         }
 
         if (addBase) {
-            int sx = 10, dx = 0, xc = 5, chk = 3, rng = 5;
-            int[] posx = { xc, xc - rng, xc - chk, xc + chk, xc + rng };
+            int y1 = 10, y2 = 0, cx = 5, near = 3, far = 5;
+            int[] posx = { cx, cx - far, cx - near, cx + near, cx + far };
             for (int j = 0; j < 2; j++) {
                 for (int i =0; i < 5; i++) {
                     int typ = (i == 0) ? IT_BASE_1P + j : IT_GATE_1P + j;
-                    int y = (j == 0) ? sx : dx;
+                    int y = (j == 0) ? y1 : y2;
                     Vector2 pos = p_play.point2vecpos(new Point(posx[i], y));
                     map[posx[i], y] = new Til(pos, typ);
                     if (i == 0) {
@@ -663,10 +663,10 @@ public class p_edit : MonoBehaviour
             }
 
             int opid = GameUtil.getRecord(OP_EDIT);
-            int ditpl = (opid == 1) ? IT_IRON : 15;
-            int oid = GameUtil.getRecord(ditpl);
+            int recPage = (opid == 1) ? 14 : 15;
+            int page = GameUtil.getRecord(recPage);
             string str_tag = (opid == 1) ? "j_stg_edit" : "j_stg_read";
-            string str = GameUtil.getTextResouce(str_tag, oid);
+            string str = GameUtil.getTextResouce(str_tag, page);
             string[] vals = str.Split('|');
             strStgLbl = vals[IV_NAME];
             if (opid == 1) {
@@ -682,12 +682,12 @@ public class p_edit : MonoBehaviour
     {
         deleteMap(false);
 
-        int sx = 6, dx = 10, xd = 0, chk = 4;
+        int minY1 = 6, maxY1 = 10, minY2 = 0, maxY2 = 4;
         int x = GameUtil.rnd(TIL_XNUM);
-        int y = GameUtil.rnd(sx + 3, dx);
+        int y = GameUtil.rnd(minY1 + 3, maxY1);
         addTil(x, y, IT_BASE_1P);
         x = GameUtil.rnd(TIL_XNUM);
-        y = GameUtil.rnd(xd, chk - 3);
+        y = GameUtil.rnd(minY2, maxY2 - 3);
         addTil(x, y, IT_BASE_2P);
 
         if (GameUtil.rnd(4) == 0) {
@@ -697,12 +697,12 @@ public class p_edit : MonoBehaviour
         int cnt1 = 0, cnt2 = 0;
         while (cnt1 < 4 || cnt2 < 4) {
             x = GameUtil.rnd(TIL_XNUM);
-            y = GameUtil.rnd(sx, dx);
+            y = GameUtil.rnd(minY1, maxY1);
             if (cnt1 < 4) {
                 cnt1 += addTil(x, y, IT_GATE_1P);
             }
             x = GameUtil.rnd(TIL_XNUM);
-            y = GameUtil.rnd(xd , chk);
+            y = GameUtil.rnd(minY2, maxY2);
             if (cnt2 < 4) {
                 cnt2 += addTil(x, y, IT_GATE_2P);
             }
@@ -756,17 +756,17 @@ public class p_edit : MonoBehaviour
             }
         }
 
-        int sx = 6, dx = 10, xd = 0, chk = 4;
+        int minY1 = 6, maxY1 = 10, minY2 = 0, maxY2 = 4;
 
         // 拠点A
         int x = GameUtil.rnd(TIL_XNUM);
-        int y = GameUtil.rnd(sx + 3, dx);
+        int y = GameUtil.rnd(minY1 + 3, maxY1);
         tmpmap[x, y] = IT_BASE_1P;
         set1DayWall(x, y, false, tmpmap);
 
         // 拠点B
         x = GameUtil.rnd(TIL_XNUM);
-        y = GameUtil.rnd(xd, chk - 3);
+        y = GameUtil.rnd(minY2, maxY2 - 3);
         tmpmap[x, y] = IT_BASE_2P;
         set1DayWall(x, y, true, tmpmap);
 
@@ -775,13 +775,13 @@ public class p_edit : MonoBehaviour
             int cnt1 = 0, cnt2 = 0;
             while (cnt1 < 4 || cnt2 < 4) {
                 x = GameUtil.rnd(TIL_XNUM);
-                y = GameUtil.rnd(sx, dx);
+                y = GameUtil.rnd(minY1, maxY1);
                 if (cnt1 < 4 && tmpmap[x, y] == IT_NONE) {
                     tmpmap[x, y] = IT_GATE_1P;
                     cnt1++;
                 }
                 x = GameUtil.rnd(TIL_XNUM);
-                y = GameUtil.rnd(xd, chk);
+                y = GameUtil.rnd(minY2, maxY2);
                 if (cnt2 < 4 && tmpmap[x, y] == IT_NONE) {
                     tmpmap[x, y] = IT_GATE_2P;
                     cnt2++;
@@ -961,10 +961,10 @@ public class p_edit : MonoBehaviour
                 offs++;
             }
         }
-        int ops = GameUtil.getRecord(OP_EDIT);
-        int stp = (ops == 1) ? IT_IRON : 15;
-        int dpt = GameUtil.getRecord(stp);
-        int strid = (ops == 1) ? EDIT_MAP + dpt : DAILY_MAP + dpt;
+        int opid = GameUtil.getRecord(OP_EDIT);
+        int recPage = (opid == 1) ? 14 : 15;
+        int page = GameUtil.getRecord(recPage);
+        int strid = (opid == 1) ? EDIT_MAP + page : READ_MAP + page;
         string str = stg2str();
         GameUtil.setSRecord(strid, str);
     }
@@ -975,9 +975,9 @@ public class p_edit : MonoBehaviour
 
         int opid = GameUtil.getRecord(OP_EDIT);
         if (isLoadStr) {
-            int ditpl = (opid == 1) ? IT_IRON : 15;
-            int oid = GameUtil.getRecord(ditpl);
-            int strid = (opid == 1) ? EDIT_MAP + oid : DAILY_MAP + oid;
+            int recPage = (opid == 1) ? 14 : 15;
+            int page = GameUtil.getRecord(recPage);
+            int strid = (opid == 1) ? EDIT_MAP + page : READ_MAP + page;
             string str = GameUtil.getSRecord(strid);
             str2stg(str, opid == 2);
         }
@@ -1165,7 +1165,7 @@ public class p_edit : MonoBehaviour
                 if (map[xxx, yyy] != null) {
                     map[xxx, yyy].Destroy();
                 }
-                int typ = (j == 0 || i == 0) ? 11 + sid : IT_IRON;
+                int typ = (j == 0 || i == 0) ? IT_SHUTTER1P + sid : IT_IRON;
                 Vector2 posv = Vector2.zero;
                 posv.x = -(10 * SZ_TIL / 2) + xxx * SZ_TIL;
                 posv.y = (10 * SZ_TIL / 2) - yyy * SZ_TIL;
@@ -1189,7 +1189,7 @@ public class p_edit : MonoBehaviour
         posv.y =  (10 * SZ_TIL / 2) - y * SZ_TIL;
         map[x, y] = new Til(posv, typ);
         if (addBaseWall) {
-            if (typ == 7 || typ == 8) {
+            if (typ == IT_BASE_1P || typ == IT_BASE_2P) {
                 setWall(x, y);
             }
         }
