@@ -150,14 +150,14 @@ btn[BTN_TEAM].setActive(false);
 			isBonus[BNS_NO_DAMAGE] = false;
 		}
 
-		int itrl = 0;
+		int tnkNum = 0;
 		for(int i = 0; i < lstScr.Count; i ++)
 		{
 			if(lstScr[i] != 100)
 			{
-				itrl++;
+				tnkNum++;
 			}
-			if(itrl >= 10)
+			if(tnkNum >= 10)
 			{
 				isBonus[BNS_TANKSCR10] = true;
 			}
@@ -194,7 +194,7 @@ btn[BTN_TEAM].setActive(false);
 			}
 			if(itmN < 11)
 			{
-				GameUtil.addRecord(IMG_MAX+itmN, 1, 99);
+				GameUtil.addRecord(50+itmN, 1, 99);
 			}
 		}
 
@@ -207,7 +207,7 @@ btn[BTN_TEAM].setActive(false);
 		for(int i = 0; i < 4; i ++)
 		{
 			int x = -220;
-			int y = txtY+lineH*(i);
+			int y = txtY+lineH*i;
 			string str = GameUtil.getTextResouce("j_rslt", i);
 			if(i == 3)
 			{
@@ -215,7 +215,7 @@ btn[BTN_TEAM].setActive(false);
 			}
 			txt[i+1]		= new GameText(str, x, y, 2);
 		}
-		txt[5]		= new GameText(GameUtil.getTextResouce("j_rslt", (4+useStokTnk)), -220, -210, 2);
+		txt[5]		= new GameText(GameUtil.getTextResouce("j_rslt", 4+useStokTnk), -220, -210, 2);
 		txt[5].setActive(false);
 		if(useStokTnk == 2)
 		{
@@ -224,8 +224,8 @@ btn[BTN_TEAM].setActive(false);
 
 		for(int i = 0; i < lstScr.Count; i ++)
 		{
-			int idx = lstScr[(i)];
-			int x = imgX+40*(i);
+			int idx = lstScr[i];
+			int x = imgX+40*i;
 			int y = imgY;
 			string fnm = (idx==100 ? "rslt_base2p" : "tnk_e"+idx+"_0");
 			img[IMG_SCORE+i]	= new GameSprite(fnm, "Char", new Vector3(x,y,0), null, null);
@@ -233,8 +233,8 @@ btn[BTN_TEAM].setActive(false);
 		}
 		for(int j = 0; j < lstDmg.Count; j ++)
 		{
-			int idx = lstDmg[(j)];
-			int x = imgX+40*(j);
+			int idx = lstDmg[j];
+			int x = imgX+40*j;
 			int y = 85;
 			string fnm = (idx==100 ? "til_base1p" : "tnk_m"+idx+"_0");
 			img[IMG_LOST+j]	= new GameSprite(fnm, "Char", new Vector3(x,y,0), null, null);
@@ -256,7 +256,7 @@ btn[BTN_TEAM].setActive(false);
 
 		for(int i = 0; i < 12; i ++)
 		{
-			int x = imgX+40*(i);
+			int x = imgX+40*i;
 			int y = -125;
 			img[IMG_GACHA+i]= new GameSprite("itm_tank", "Char", new Vector3(x,y,0), null, null);
 			img[IMG_GACHA+i].setActive(i < viewPnlNum);
@@ -273,7 +273,7 @@ btn[BTN_TEAM].setActive(false);
 		int[] myTnk = new int[8];
 		for(int i = 0; i < 8; i ++)
 		{
-			myTnk[i] = GameUtil.getRecord(IMG_MAX+i);
+			myTnk[i] = GameUtil.getRecord(50+i);
 		}
 		for(int i = 0; i < 10; i ++)
 		{
@@ -284,7 +284,7 @@ btn[BTN_TEAM].setActive(false);
 			myTnk[s] -= 1;
 			if(dmgSlot[i] != -1)
 			{
-				GameUtil.addRecord(IMG_MAX+s, -1);
+				GameUtil.addRecord(50+s, -1);
 			}
 		}
 		for(int i = 0; i < 10; i ++)
@@ -537,7 +537,7 @@ btn[BTN_TEAM].setActive(false);
 					img[IMG_BONUS+bssX].setActive(true);
 					viewPnlNum ++;
 					isBonus[bssX] = false;
-					c_updateCnt = 0-1.25f;
+					c_updateCnt = -1.25f;
 				}
 				if(c_updateCnt > 0)
 				{
@@ -553,7 +553,7 @@ btn[BTN_TEAM].setActive(false);
 				{
 					if(img[IMG_GACHA+i] == null) continue;
 					
-					go2.x	= imgX+40*(i);
+					go2.x	= imgX+40*i;
 					go2.y	= -125;
 					
 					img[IMG_GACHA+i].setPosXY(go2.x, go2.y);
@@ -567,7 +567,7 @@ btn[BTN_TEAM].setActive(false);
 				{
 					if(img[IMG_GACHA+i] == null) continue;
 					
-					go2.x	= imgX+40*(i);
+					go2.x	= imgX+40*i;
 					go2.y	= -125;
 					
 					if(!img[IMG_GACHA+i].MoveTowards(go2, 40f*16*Time.deltaTime))
@@ -718,7 +718,7 @@ btn[BTN_TEAM].setActive(false);
 			else
 			{
 				itm	= GameUtil.rnd(amylst.Count);
-				rt = amylst[(itm)];
+				rt = amylst[itm];
 				GameUtil.setRecord(60+rt, 200);
 				rt += 200;
 			}
