@@ -21,7 +21,7 @@ public class QRW : MonoBehaviour {
 	private static int h;
 	void Update () {
 		if( execWrite == true ) {
-			Wire( strQR , w , h );
+			Write( strQR , w , h );
 			execWrite = false;
 		}
 		c_updateCnt += Time.deltaTime;
@@ -34,7 +34,7 @@ public class QRW : MonoBehaviour {
 	}
 	
 	/*********************************************************************/
-	public void Wire( string str , int w , int h ) {
+	public void Write( string str , int w , int h ) {
 		if( tex2d == null ) {
 			tex2d = new Texture2D( w , h );
 		}
