@@ -697,11 +697,11 @@ public class p_slct : MonoBehaviour {
 			txt[TXT_TKT_TIME].setActive(false);
 		}
 
-		int t0  = GameUtil.getRecord(REC_TICKET);
-		int t1  = GameUtil.getRecord(REC_TKT_LAST);
+		int tkt = GameUtil.getRecord(REC_TICKET);
+		int last = GameUtil.getRecord(REC_TKT_LAST);
 		int now = GameUtil.nowSec();
-		int sa  = now - t1;
-		if(t0 >= MAX_TKT){
+		int sa  = now - last;
+		if(tkt >= MAX_TKT){
 			GameUtil.setRecord(REC_TKT_LAST, now);
 		}else{
 			if(sa >= (15*60)){
@@ -712,22 +712,22 @@ public class p_slct : MonoBehaviour {
 
 
 		int x = (15*60) - (sa % (15*60));
-		txt[TXT_TKT_TIME].setActive(t0 < MAX_TKT);
+		txt[TXT_TKT_TIME].setActive(tkt < MAX_TKT);
 		txt[TXT_TKT_TIME].setText("あと" + GameUtil.set2hhmmss(x));
 
-		img[IMG_TKTBLN].setActive(t0 < MAX_TKT);
+		img[IMG_TKTBLN].setActive(tkt < MAX_TKT);
 
 
-		int dx = posX + (45 * t0);
+		int dx = posX + (45 * tkt);
 		int dy = posY -4;
 		txt[TXT_TKT_TIME].setPosXY(dx, dy + 32);
 		img[IMG_TKTBLN].setPosXY(dx, dy -1);
-		int nokori = 1 + t0;
+		int nokori = 1 + tkt;
 
 		float v = 0.75f + (0.25f * Mathf.Sin(Time.time * 5));
 
 		for(int i = 0; i < MAX_TKT; ++i){
-			if(i < t0){
+			if(i < tkt){
 				img[IMG_TKTICN + i].setColor(0xFFFFFF);
 			}else{
 				img[IMG_TKTICN + i].setColor(v, v, v);

@@ -25,7 +25,7 @@ public class p_logo : MonoBehaviour
     {
         // 画像
         img = new GameSprite[3];
-        img[0] = GameSprite.fillRect(GameSprite.Prefabs.Back, new Vector3(0, 0, 0), 480, (int)(360 * 4.0f));
+        img[0] = GameSprite.fillRect(GameSprite.Prefabs.Back, new Vector3(0, 0, 0), 480, 1440);
         img[1] = new GameSprite("sgn_hmlogo", GameSprite.Prefabs.Char, new Vector3(0, 0, 0), null, null);
         img[1].setScale(0.75f);
         img[2] = new GameSprite("iplogo", GameSprite.Prefabs.Char, new Vector3(0, 0, 0), null, null);

@@ -276,15 +276,15 @@ public class p_team : MonoBehaviour {
         }
 
         int num = 32;
-        int j2 = 0;
+        int idx = 0;
         for (int i = 0; i < num; i++) {
             if (GameUtil.getRecord(i + 60) != OFFDAY) {
                 continue;
             }
-            int x = AMYSTK_X + AMYSTK_W * (j2 / 4);
-            int y = AMYSTK_Y + AMYSTK_H * (j2 % 4);
+            int x = AMYSTK_X + AMYSTK_W * (idx / 4);
+            int y = AMYSTK_Y + AMYSTK_H * (idx % 4);
             lstAmy.Add(new Amy(new Vector2(x, y), i));
-            j2++;
+            idx++;
         }
         updateAllTnk();
         updateAllAmy();
